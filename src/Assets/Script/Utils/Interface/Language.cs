@@ -1,0 +1,6 @@
+namespace Assets.Script.Utils.Interface
+{
+    class Language
+    {
+    }
+}

@@ -1,0 +1,53 @@
+using System;
+using Holoville.HOTween;
+using UnityEngine;
+
+public class Tween {
+
+	Tweener tweener;
+	ActiveState mode;
+	bool iP2 = false;
+	bool iP3 = false;
+
+	/// <summary>
+	/// From construction on, pauses the tweener whenever the game state differs from mode.
+	/// </summary>
+	Tween(Tweener tweener, ActiveState mode = ActiveState.Play)
+	{
+		PuppetMaster.OnChangeGameState += OnChangeGameState;
+		this.tweener = tweener;
+		this.mode = mode;
+	}
+
+	void OnChangeGameState(object sender, EventArgs e)
+	{
+		var gameStateEvent = (ActiveEvent)e;
+
+		if (mode == gameStateEvent.str)
+		{
+			// iP2 marks a pause made here; iP3 remembers the tweener was already paused then, so
+			// it is not resumed.
+			if (iP2) {
+				iP2 = false;
+				if(!iP3){
+					tweener.Play();
+				}
+			}
+		} else if (!iP2) {
+			iP2 = true;
+			iP3 = tweener.isPaused;
+			tweener.Pause();
+		}
+	}
+
+	public static Tweener to(object p_target, float p_duration, TweenParms p_parms, ActiveState mode = ActiveState.Play)
+	{
+		Tweener t = HOTween.To(p_target, p_duration, p_parms);
+
+		// Play-mode tweens get no wrapper and are never paused by state changes.
+		if (mode != ActiveState.Play) {
+			new Tween(t, mode);
+		}
+		return t;
+	} 
+}
