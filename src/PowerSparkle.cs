@@ -1,7 +1,7 @@
 using UnityEngine;
 using Holoville.HOTween;
 
-public class PowerSparkle: MonoBehaviour
+public class PowerSparkle: MonoBehaviour, IPoolable
 {
 	Pooled pool;
 	tk2dSpriteAnimator anim;

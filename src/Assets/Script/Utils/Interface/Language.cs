@@ -1,6 +1,1 @@
-namespace Assets.Script.Utils.Interface
-{
-    class Language
-    {
-    }
-}
+public enum Language { undefined, english, french, german, italian, spanish, portuguese }

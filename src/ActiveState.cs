@@ -1,0 +1,1 @@
+public enum ActiveState { Generic, Play, Pause, Interface }

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class BossBase : MonoBehaviour {
+	public void init2() {
+	}
+}

@@ -1,0 +1,13 @@
+using UnityEngine;
+
+public class DebriefItem : MonoBehaviour {
+
+	public void notYetAppeared() {
+	}
+
+	public void appeared() {
+	}
+
+	public void appear() {
+	}
+}

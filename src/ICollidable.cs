@@ -1,0 +1,5 @@
+using UnityEngine;
+
+public interface ICollidable {
+	void enterCollision(GameObject other, string layer, Bounds bounds);
+}

@@ -1,0 +1,4 @@
+public interface IPoolable {
+	void init();
+	void similiInit();
+}

@@ -1,0 +1,5 @@
+public class LaunchMeter : Page {
+
+	public void beginLaunching() {
+	}
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class Lava : MonoBehaviour {
+	public static float addedDisplaySpeed;
+	public static bool calm;
+}

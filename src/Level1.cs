@@ -1,0 +1,62 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+/// <summary>
+/// Normal campaign: ten cages, the locked metal cage, then the boss. doors ends with the boss height
+/// so that doors[lastFloor] exists for every floor reached. A single step of waves; the boss event
+/// selects it again.
+/// </summary>
+public class Level1:BasicLevel {
+	protected override void setTimeline() {
+		int[] heights = new int[]{500,1100,1800,2600,3500,4500,5600,6800,8100,9500,11000};
+		int bossHeight = 11500;
+		doors = new float[heights.Length + 1];
+		events = new List<LevelEvent>();
+		for (int i = 0; i < heights.Length; i++) {
+			doors[i] = heights[i];
+			events.Add(new LevelEvent(heights[i]));
+		}
+		doors[heights.Length] = bossHeight;
+		events.Add(new LevelEvent(bossHeight, "enterBoss", 0));
+		var c0 = new List<BC>();
+		var c1 = new List<BC>();
+		var k0 = new List<List<SVO>>() {
+			new List<SVO>() {
+				new SVO("0-60",new string[]{"basicLv1"},"120-600","aver","lightAngle"),
+				new SVO("30-90",new string[]{"basicLv1"},"120-600","aver","lightAngle"),
+				new SVO("60-120",new string[]{"basicLv1"},"120-600","aver","lightAngle")
+			},
+			new List<SVO>() {
+				new SVO("0-60",new string[]{"flyingLv1"},"sides","6-9","1-10","inward","","150-300"),
+				new SVO("40-100",new string[]{"basicLv1"},"120-600","aver","lightAngle")
+			},
+			new List<SVO>() {
+				new SVO("0-60",new string[]{"basicLv1"},"120-600","aver","lightAngle"),
+				new SVO("40-100",new string[]{"flyingLv1"},"sides","6-9","1-10","inward","left","150-300"),
+				new SVO("80-140",new string[]{"flyingLv1"},"sides","6-9","1-10","inward","right","150-300")
+			}
+		};
+		c0.Add(new BC(k0, 100));
+		k0 = new List<List<SVO>>() {
+			new List<SVO>() {
+				new SVO("30-60",new string[]{"spikeBallLv1"},"120-600","aver","lightAngle")
+			},
+			new List<SVO>() {
+				new SVO("101-135",new string[]{"shooterLv1"},"120-600","18-20","veryLightAngle")
+			},
+			new List<SVO>() {
+				new SVO("101-135",new string[]{"flyingSpikeLv1"},"120-600","aver","lightAngle")
+			},
+			new List<SVO>() {
+				new SVO("113-154",new string[]{"sideShooterLv1"},"corners","20-30","almostNullAngle","random","","auto")
+			},
+			new List<SVO>() {
+				new SVO("135-190",new string[]{"snakeLv1"},"sides","low","lightAngle","random","","245-345")
+			}
+		};
+		c1.Add(new BC(k0, 100));
+		steps = new List<List<BC>>() { c0 };
+		stepsThreatening = new List<List<BC>>() { c1 };
+		totalTime = bossHeight;
+	}
+}

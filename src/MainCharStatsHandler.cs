@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class MainCharStatsHandler : MonoBehaviour {
+	public void setStats(MainChar chr) {
+		chr.myStats = GetComponent<MainCharStatsVO>();
+	}
+}

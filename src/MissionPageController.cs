@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class MissionPageController : MonoBehaviour {
+
+	public void Confirm() {
+	}
+}

@@ -1,0 +1,8 @@
+public class NewPrincessScreen : Page {
+
+	public void prepareToShowItemNumber(int num) {
+	}
+
+	public void Confirm() {
+	}
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class Rocket : MonoBehaviour {
+	public void getPlayerForFloor() {
+	}
+}

@@ -1,0 +1,3 @@
+public class SectionButton : Button {
+	public bool selectedForLang;
+}

@@ -1,0 +1,5 @@
+using UnityEngine;
+
+public class ShopItem : MonoBehaviour {
+	public static int numNotBought;
+}

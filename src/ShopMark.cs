@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class ShopMark : MonoBehaviour {
+
+	public void show() {
+	}
+}

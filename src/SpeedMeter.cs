@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class SpeedMeter : MonoBehaviour {
+	public float maxSpeed;
+	public float curSpeed;
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class Timeline : MonoBehaviour {
+
+	public void Play(string clip) {
+	}
+
+	public void Stop(string clip) {
+	}
+}

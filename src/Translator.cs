@@ -1,0 +1,3 @@
+public static class Translator {
+	public static Language language;
+}

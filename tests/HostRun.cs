@@ -1,0 +1,28 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+
+// Runs the built host in a working folder of its own, writes commands to its input and returns what it printed.
+public class HostRun {
+	public readonly string folder = Directory.CreateTempSubdirectory("climb").FullName;
+
+	public string run(string commands) {
+		ProcessStartInfo info = new ProcessStartInfo("dotnet", Path.Combine(AppContext.BaseDirectory, "Host.dll")) {
+			WorkingDirectory = folder, RedirectStandardInput = true, RedirectStandardOutput = true, RedirectStandardError = true
+		};
+		using Process p = Process.Start(info);
+		var err = p.StandardError.ReadToEndAsync();
+		var output = p.StandardOutput.ReadToEndAsync();
+		p.StandardInput.Write(commands.Replace("; ", "\n") + "\n");
+		p.StandardInput.Close();
+		if (!p.WaitForExit(120000)) {
+			p.Kill(true);
+			throw new TimeoutException("host did not end: " + output.Result);
+		}
+		return output.Result + err.Result;
+	}
+
+	public static string once(string commands) {
+		return new HostRun().run(commands);
+	}
+}
