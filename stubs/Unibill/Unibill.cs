@@ -29,8 +29,10 @@ public static class Unibiller {
 		return n;
 	}
 
+	// For tests only: a purchase the store completes.
 	public static void recordPurchase(string id) {
 		purchases[id] = GetPurchaseCount(id) + 1;
+		if (onPurchaseComplete != null) onPurchaseComplete(new PurchasableItem { name = id });
 	}
 }
 
