@@ -1681,6 +1681,7 @@ public class FPI {
         }
         obj.show(false, false);
         showDarkBG();
+        UI.showGroup("beatBoss");
     }
 
     void showBossMission()
@@ -1949,10 +1950,12 @@ public class FPI {
         hideHud();
         showDarkBG();
         AudioController.SetCategoryVolume("Music", 0, 0, ActiveState.Generic);
+        MainChar.instance.GetComponent<SuperPowerScript>().Suspend();
     }
 
     internal void onResume () {
         MainChar.instance.lastStomped=true;
+        MainChar.instance.GetComponent<SuperPowerScript>().Resume();
         UI.getPage("sc_pause").hide(false);
         UI.getPage("sc_pause2").hide(false);
         showHud(true);
@@ -1960,7 +1963,7 @@ public class FPI {
         AudioController.SetCategoryVolume("Music", 1, 0, ActiveState.Generic);
     }
 
-    void showHud (bool instant = false) {
+    internal void showHud (bool instant = false) {
         UI.showGroup("hud", instant);
         if (GameMaster.helper.timeEnabled) {
             UI.getPage("time").show(instant);

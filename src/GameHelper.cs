@@ -403,6 +403,7 @@ public class GameHelper {
 		MissionMaster.reset("hurt");
 		MissionMaster.reset("kingGone");//this is to prevent the kills from advancing in the wrong session
 		MissionMaster.reset("fellDown");
+		MissionMaster.save();
 		AudioController.Stop("heartbeat_02");
 		Flurry.endTimedEvent("playInfinite");
 		Flurry.endTimedEvent("play");
@@ -507,7 +508,16 @@ public class GameHelper {
 		
 		PuppetMaster.WaitToDo(()=>{
 			UI.getPage("launcher").hide(false);
+			FPI.instance.showHud();
 		},75,"hideLauncher");
+		// The first run shows the tutorial once, a second after the launch, with play paused.
+		if (!Master.stats.tutoShown) {
+			PuppetMaster.WaitToDo(()=>{
+				Master.stats.tutoShown = true;
+				GameMaster.pause();
+				FPI.instance.showTuto();
+			},60,"tuto");
+		}
 
 		addedDisplaySpeed = 0;
 		UI.getPage("MissionOverviewForLaunch").hide(false);

@@ -1,5 +1,30 @@
+using UnityEngine;
+
+/// <summary>
+/// The meter swings from 0 to 100% and back in two seconds until a touch throws the character.
+/// </summary>
 public class LaunchMeter : Page {
+	float percent;
+	int frames;
 
 	public void beginLaunching() {
+		frames = 0;
+		PuppetMaster.SetUpdate(swing, "launchMeter");
+	}
+
+	public override void hide(bool instant = false) {
+		PuppetMaster.SetUpdate(null, "launchMeter");
+		base.hide(instant);
+	}
+
+	void swing() {
+		if (Input.touchCount > 0 && Input.GetTouch(0).phase == TouchPhase.Began) {
+			PuppetMaster.SetUpdate(null, "launchMeter");
+			GameMaster.helper.launch(percent);
+			return;
+		}
+		float t = frames++ % 120 / 60f;
+		percent = t > 1 ? 2 - t : t;
+		GetComponentInChildren<Bar>().curVal = percent;
 	}
 }

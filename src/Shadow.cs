@@ -1,7 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// A caster's shadow on the wall behind it, at the shared opacity.
+/// A caster's shadow on the wall behind it, at the shared opacity, darkening to black as the lava
+/// nears (lavaPercent 0 to 1).
 /// </summary>
 public class Shadow : MonoBehaviour {
 	public static float lavaPercent;
@@ -21,6 +22,6 @@ public class Shadow : MonoBehaviour {
 		if (toFol) {
 			transform.position = toFol.position + new Vector3(12, -12, 1);
 		}
-		sprite.color = new Color(0, 0, 0, opacity);
+		sprite.color = new Color(0, 0, 0, opacity + (1 - opacity) * lavaPercent);
 	}
 }
