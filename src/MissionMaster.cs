@@ -43,6 +43,10 @@ public static class MissionMaster {
 		get { return slots.Count == 0; }
 	}
 
+	public static int finishedMissions {
+		get { return missions.FindAll(m => m.finished).Count; }
+	}
+
 	public static void verifyMissions() {
 		fill();
 		checkGoal();
@@ -83,7 +87,8 @@ public static class MissionMaster {
 	}
 
 	/// <summary>
-	/// Advances the active missions and achievements listening to that trigger.
+	/// Advances the active missions and achievements listening to that trigger ("update" every Play frame of a run,
+	/// the others from the game: swordKill, potion, ...). Achievements still advance while progressLocked (the timed boss kill).
 	/// </summary>
 	public static void trigger(string trigger) {
 		if (!progressLocked) {
@@ -121,10 +126,10 @@ public static class MissionMaster {
 	}
 
 	/// <summary>
-	/// New game: every mission back to zero and locked again; achievements stay.
+	/// New game: every mission and achievement back to zero, the keys locked again.
 	/// </summary>
 	public static void resetAll() {
-		foreach (MissionVO m in missions) {
+		foreach (MissionVO m in all) {
 			m.advancement = m.advParam1 = 0;
 			m.finished = false;
 		}
@@ -186,15 +191,14 @@ public static class MissionMaster {
 	}
 
 	static void checkGoal() {
-		int done = missions.FindAll(m => m.finished).Count;
-		if (done < currentGoal) {
-			return;
-		}
-		if (!Master.stats.finishedMissions) {
+		if (finishedMissions >= currentGoal && !Master.stats.finishedMissions) {
 			Master.stats.finishedMissions = true;
+			StatsCentral.save();
 			Master.caller.Call("MissionsFinished");
-		} else if (done >= missions.Count && !Master.stats.finishedAllMissions) {
+		}
+		if (finishedMissions == missions.Count && !Master.stats.finishedAllMissions) {
 			Master.stats.finishedAllMissions = true;
+			StatsCentral.save();
 			Master.caller.Call("AllMissionsFinished");
 		}
 	}

@@ -1,0 +1,55 @@
+using System.Runtime.CompilerServices;
+using Xunit;
+
+// Each test has missions of its own group and trigger: MissionMaster is static.
+public class MissionRuleTests {
+	[Fact]
+	public void triggerMissionsAdvanceUnlessLockedAndTheirResetTriggerZeroesThem() {
+		MissionVO m = new MissionVO("r1", "r1Kill", 0, "r1_0", 5, 0).ResetTrigger("r1Hurt");
+		MissionMaster.getNewMissions(false);
+		MissionMaster.trigger("r1Kill");
+		MissionMaster.progressLocked = true;
+		MissionMaster.trigger("r1Kill");
+		MissionMaster.progressLocked = false;
+		MissionMaster.trigger("r1Kill");
+		Assert.Equal(2, m.advancement);
+		MissionMaster.reset("r1Other");
+		Assert.Equal(2, m.advancement);
+		MissionMaster.reset("r1Hurt");
+		Assert.Equal(0, m.advancement);
+	}
+
+	[Fact]
+	public void aGroupGoesOnToItsNextMissionOnlyOnceItsKeyIsUnlocked() {
+		MissionVO first = new MissionVO("r2", "r2Kill", 0, "r2_0", 1, 0);
+		MissionVO keyed = new MissionVO("r2", "r2Kill", 1, "r2_1", 1, 0).Key("r2Key");
+		MissionMaster.getNewMissions(false);
+		string accomplished = null;
+		System.Action<string> heard = p => accomplished = p;
+		MissionMaster.caller.Listen("accomplished", heard);
+		MissionMaster.trigger("r2Kill");
+		MissionMaster.caller.CancelListen("accomplished", heard);
+		Assert.True(first.finished);
+		Assert.Same(first, MissionMaster.slots[int.Parse(accomplished)].mission);
+		MissionMaster.getNewMissions(false);
+		Assert.Null(MissionMaster.getMissionByGroup("r2"));
+		MissionMaster.unlock("r2Key");
+		Assert.Same(keyed, MissionMaster.getMissionByGroup("r2"));
+	}
+
+	[Fact]
+	public void checkHeightBeforeTimeDisablesItsMissionOnceItsTimeIsOver() {
+		GameMaster.helper = (GameHelper)RuntimeHelpers.GetUninitializedObject(typeof(GameHelper));
+		GameMaster.helper.currentDist = 100;
+		MissionVO m = new MissionVO("r3", "update", 0, "r3_0", 1000, 0).MissionCheck(FPM.checkHeightBeforeTime).GoalParam1(2).ResetTrigger("r3End");
+		MissionMaster.getNewMissions(false);
+		for (int i = 0; i < 3; i++) MissionMaster.trigger("update");
+		GameMaster.helper.currentDist = 1000;
+		MissionMaster.trigger("update");
+		Assert.False(m.finished);
+		Assert.Equal(100, m.advancement);
+		MissionMaster.reset("r3End");
+		MissionMaster.trigger("update");
+		Assert.True(m.finished);
+	}
+}

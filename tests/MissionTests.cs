@@ -1,0 +1,88 @@
+using System.IO;
+using System.Linq;
+using System.Text.RegularExpressions;
+using Xunit;
+
+public class MissionTests {
+	const string toMenu = "wait 30; tap bt_exitTitle; wait 300; show; press pause; wait 5; tap bt_gotoShopP; wait 60; ";
+	static readonly string[] all = "monsters 012345,distance 012345,speed 2345,potion 12345,horn 2,hornCritter 34,hornRibble 4,hornTryoshka 4,item 12345,launch 012345,gold 012345,noFallDistance 12345,speedBonus 02345,bomb 12345,goodie 2345,ceiling 345,survival 12345"
+		.Split(',').SelectMany(g => g.Split(' ')[1].Select(l => "m_" + g.Split(' ')[0] + "_" + l)).ToArray();
+
+	// A strong first run finishes m_survival_1 (1500 frames of play) and m_distance_0 (500 m) and dies
+	// within 4500 frames; its debrief opens on the new floor's screen, then lists the missions.
+	const string strongRun = "wait 30; tap bt_exitTitle; wait 290; touch; wait 70; tap bt_closeMeGameplay; ";
+	const string debrief = "wait 4800; tap bt_goOnPrincess; wait 5; ";
+	const string toShop = debrief + "tap bt_goOnMissions; wait 5; tap bt_shopDebrief; wait 5; show; tap bt_shopDebrief; wait 60; ";
+
+	static HostRun saved(string prefs) {
+		HostRun h = new HostRun();
+		File.WriteAllText(Path.Combine(h.folder, "PlayerPrefs.txt"), prefs);
+		return h;
+	}
+
+	static string finished(int n) {
+		return string.Concat(all.Take(n).Select(d => "m:" + d + "\t1;1\n"));
+	}
+
+	[Fact]
+	public void updateMissionsAdvanceInARunAndGoBackToZeroOnTheirResetTrigger() {
+		string output = HostRun.once(strongRun + toShop + "tap bt_showQuests; wait 30; show");
+		string run = Regex.Match(output, @"distInput: (\d+) m").Groups[1].Value;
+		Assert.Contains("m_gold_0 " + run + "/1500", output);
+		Assert.Contains("m_noFallDistance_1 0/1000", output);
+	}
+
+	[Fact]
+	public void anAccomplishedMissionThenTheAchievementItCompletesShowTheirPopupsInTurn() {
+		string[] shows = saved("m:achievement_desc_03\t69;0\n").run(strongRun + "wait 1400; show; wait 100; show; wait 150; show; wait 150; show").Split("pages: ");
+		Assert.DoesNotContain("pop_mission", shows[1]);
+		Assert.Contains("pop_mission", shows[2]);
+		Assert.Contains("text popupText: m_survival_1\n", shows[2]);
+		Assert.DoesNotContain("popupTitle", shows[2]);
+		Assert.Contains("text popupTitle: CONQUEROR\ntext popupText: achievement_desc_03\n", shows[3]);
+		Assert.DoesNotContain("pop_mission", shows[4]);
+	}
+
+	[Fact]
+	public void pagesListTheActiveMissionsAndTheAchievementsWithTheirProgress() {
+		string output = HostRun.once(toMenu + "tap bt_showQuests; wait 30; show; tap bt_showAchievements; wait 30; show");
+		string[] shows = output.Split("pages: ");
+		Assert.Contains("text launchRow: m_monsters_0 0/75", shows[1]);
+		Assert.Contains("text missionRow9: m_survival_1 0/1500", shows[2]);
+		Assert.DoesNotContain("m_monsters_1", shows[2]);
+		Assert.DoesNotContain("m_bomb_1", shows[2]);
+		Assert.Contains("text achievementRow5: achievement_desc_06 0/100000", shows[3]);
+	}
+
+	[Fact]
+	public void theDebriefShowsTheFinishedMissionsThenGivesTheirRewardAndTheNextOnes() {
+		string[] shows = HostRun.once(strongRun + debrief + "show; tap bt_goOnMissions; wait 5; show; tap bt_shopDebrief; wait 5; show; tap bt_shopDebrief; wait 60; tap bt_showQuests; wait 30; show").Split("pages: ");
+		Assert.StartsWith("sc_debrief_missions", shows[1]);
+		Assert.Contains("text debriefRow: m_distance_0 500/500\ntext debriefGaugeText: 2/40\ntext debriefRow1: m_survival_1 1500/1500", shows[1]);
+		Assert.StartsWith("sc_debrief,", shows[2]);
+		int run = int.Parse(Regex.Match(shows[3], @"distInput: (\d+) m").Groups[1].Value);
+		Assert.Contains("text text: @ " + FPI.spacify(run + 250 + 750), shows[4]);
+		Assert.Contains("m_survival_2 0/10", shows[4]);
+		Assert.Contains("m_distance_1 0/1000", shows[4]);
+	}
+
+	[Fact]
+	public void fortyFinishedMissionsGiveTheKeyAndAllOfThemFinishTheMissions() {
+		string output = saved(finished(40)).run(toMenu + "tap bt_showQuests; wait 30; show; tap bt_showMainMenu; wait 60; show");
+		Assert.Matches("pages: .*sc_newKey", output);
+		Assert.Contains("text missionsGaugeText: 40/40", output);
+		Assert.Matches("pages: .*sc_mainMainMenu, beatBossBanner", output);
+		Assert.Contains("sc_pause2", saved(finished(70)).run("wait 30; tap bt_exitTitle; wait 300; press pause; wait 5; show"));
+	}
+
+	[Fact]
+	public void missionsAreSavedRestoredAtTheNextStartAndClearedByANewGame() {
+		HostRun host = new HostRun();
+		host.run(strongRun + toShop);
+		string[] shows = host.run("wait 30; tap bt_exitTitle; wait 100; tap bt_beginStartGame; wait 60; tap bt_showQuests; wait 30; show; tap bt_showMainMenu; wait 60; tap SettingsButtonSurMainScreen; wait 30; tap bt_newGameAsk; wait 30; tap bt_newGame; wait 400; show").Split("pages: ");
+		Assert.Contains("m_survival_2 0/10", shows[1]);
+		Assert.Matches("m_gold_0 [1-9][0-9]*/1500", shows[1]);
+		Assert.Contains("m_survival_1 0/1500", shows[2]);
+		Assert.Contains("m_gold_0 0/1500", shows[2]);
+	}
+}
