@@ -8,8 +8,8 @@ public class PotionCheck : UI {
 	/// <summary>
 	/// Reset only moves to the resting clip while a purchase animation is not playing.
 	/// </summary>
-	protected override void Awake(){
-		base.Awake();
+	public override void init(){
+		base.init();
 		this.anim = GetComponent<Timeline>();
 	}
 	

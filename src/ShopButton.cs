@@ -5,7 +5,7 @@ public class ShopButton : MonoBehaviour {
 	private tk2dSlicedSprite sprite;
 	private tk2dTextMesh txt;
 	
-	void Start () {
+	void Awake () {
 		this.sprite = GetComponent<tk2dSlicedSprite>();
 		this.txt = GetComponentInChildren<tk2dTextMesh>();
 		Master.caller.Listen("checkCanBeBought0",onCheckup);

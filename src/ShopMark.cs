@@ -1,7 +1,17 @@
 using UnityEngine;
 
-public class ShopMark : MonoBehaviour {
+/// <summary>
+/// The mark on a shop tab or button that something there can be bought: shown by Shop, hidden at
+/// the start of each check.
+/// </summary>
+public class ShopMark : Page {
 
-	public void show() {
+	public override void init() {
+		base.init();
+		Master.caller.Listen("checkCanBeBought0", reset);
+	}
+
+	void reset() {
+		hide(true);
 	}
 }
