@@ -1,0 +1,112 @@
+using System;
+using Xunit;
+
+// Rules of the enemies and the bonuses, on a game started in this process and brought to the
+// launcher of its first run (climb speed 0, so placed enemies stay where they are put).
+[Collection("enemies")]
+public class EnemyRuleTests {
+	GameInProcess game = new GameInProcess(new HostRun().folder);
+	dynamic hero, helper;
+
+	void toLauncher() {
+		game.wait(30);
+		game.tap("bt_exitTitle");
+		game.wait(290);
+		hero = game.get("MainChar", "instance");
+		helper = game.get("GameMaster", "helper");
+	}
+
+	dynamic vec(float x, float y, float z = 0f) {
+		return Activator.CreateInstance(game.type("UnityEngine.Vector3"), x, y, z);
+	}
+
+	void tilt(float x, float y, float z) {
+		game.type("UnityEngine.Input").GetProperty("acceleration").SetValue(null, vec(x, y, z));
+		game.type("Sensor").GetField("gravity").SetValue(null, vec(x, y, z));
+	}
+
+	dynamic put(string name, float x, float y) {
+		dynamic e = game.call("Pooled", "instantiate", "enemies/monsters/" + name);
+		e.transform.position = vec(x, y);
+		dynamic enemy = e.GetComponent(game.type("BasicEnemy"));
+		enemy.gravity = 0f;
+		enemy.init2();
+		return enemy;
+	}
+
+	bool pooled(dynamic enemy) {
+		return enemy.transform.position.y < -5000;
+	}
+
+	[Fact]
+	public void aStrikeKillsAndUncountsTheDangerousFillersNeverCountAndABlastKillsOnlyTheEnemiesNearIt() {
+		toLauncher();
+		game.call("FPI", "unlockNewFeature", 2);
+		put("basicLv1", 100, -100).fillerSpawn();
+		dynamic struck = put("basicLv1", 512, -384);
+		Assert.Equal(1, game.get("BasicEnemy", "numDangerous"));
+		game.wait(1);
+		Assert.True(pooled(struck));
+		Assert.False(struck.gameObject.GetComponent(game.type("ShadowCaster")).visible);
+		Assert.Equal(10f, (float)helper.globalSpeed);
+		Assert.Equal(0, game.get("BasicEnemy", "numDangerous"));
+		Assert.Equal(1, game.call("MissionMaster", "getMissionByGroup", "monsters").advancement);
+		helper.globalSpeed = 0f;
+		game.type("GameHelper").GetField("spawnBomb").SetValue(null, true);
+		put("spikeBallLv1", 512, -384);
+		dynamic near = put("basicLv1", 512, -200), far = put("basicLv1", 512, -100);
+		game.wait(2);
+		Assert.True(pooled(near));
+		Assert.False(pooled(far));
+		Assert.Equal(1, game.get("BasicEnemy", "numDangerous"));
+	}
+
+	[Fact]
+	public void thePotionPowerLastsFiveSecondsWithoutFrictionAndAPausePutsItsEndOff() {
+		toLauncher();
+		game.type("GameHelper").GetField("spawnAPotion").SetValue(null, true);
+		put("basicLv1", 512, -384);
+		game.wait(1);
+		Assert.True(helper.inPower && hero.explosiveStrikes);
+		Assert.Equal(0f, (float)helper.friction);
+		put("basicLv1", 512, -384);
+		game.wait(1);
+		Assert.NotNull(game.call("UnityEngine.GameObject", "Find", "PowerSparkle(Clone)"));
+		game.press("pause");
+		game.wait(600);
+		game.tap("bt_resume");
+		game.wait(290);
+		Assert.True(helper.inPower);
+		game.wait(10);
+		Assert.False(helper.inPower || hero.explosiveStrikes);
+		Assert.Equal(0.001f, (float)helper.friction);
+	}
+
+	[Fact]
+	public void theCharacterSteersWithinThePlayAreaAndAKingsWaveEndsWhenItsLastKingIsGone() {
+		tilt(0, 0.2f, -1);
+		toLauncher();
+		game.call("UnityEngine.Input", "setTouch", Activator.CreateInstance(game.type("UnityEngine.Vector2"), 512f, 384f));
+		game.wait(70);
+		game.tap("bt_closeMeGameplay");
+		tilt(0.5f, 0.2f, -0.8f);
+		game.wait(60);
+		Assert.Equal(1024f, (float)hero.transform.position.x);
+		bool finished = false;
+		game.get("GameMaster", "caller").Listen("spawnSpecialFinish", (Action)(() => finished = true));
+		helper.spawnSpecialWave(2);
+		game.wait(40);
+		dynamic[] kings = new dynamic[2];
+		int n = 0;
+		foreach (dynamic g in game.call("UnityEngine.PlayerLoop", "Objects")) {
+			if (g.name == "king_Ribble(Clone)") kings[n++] = g;
+		}
+		kings[0].transform.position = hero.transform.position;
+		game.wait(1);
+		Assert.False(finished);
+		kings[1].transform.position = vec(512, -3000);
+		game.wait(1);
+		Assert.True(finished);
+		Assert.Equal(1, game.get("SpecialEnemy", "numSpecialKilled"));
+	}
+}
