@@ -2,14 +2,14 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// Normal campaign: ten cages, the locked metal cage, then the boss. doors ends with the boss height
-/// so that doors[lastFloor] exists for every floor reached. A single step of waves; the boss event
-/// selects it again.
+/// Normal campaign: ten cages, the locked metal cage, then the boss right behind it (no floor 11 can
+/// be saved). doors ends with the boss height so that doors[lastFloor] exists for every floor
+/// reached. A single step of waves; the boss event selects it again.
 /// </summary>
 public class Level1:BasicLevel {
 	protected override void setTimeline() {
 		int[] heights = new int[]{500,1100,1800,2600,3500,4500,5600,6800,8100,9500,11000};
-		int bossHeight = 11500;
+		int bossHeight = 11020;
 		doors = new float[heights.Length + 1];
 		events = new List<LevelEvent>();
 		for (int i = 0; i < heights.Length; i++) {
