@@ -7,6 +7,11 @@ using System.Runtime.Loader;
 // its own), for the tests whose own calls must reach the running game. Its working folder is
 // the process's, where PlayerPrefs.txt lands.
 public class GameInProcess {
+	// The tests that change the process's working folder, run one at a time.
+	[Xunit.CollectionDefinition("in process", DisableParallelization = true)]
+	public class Alone {
+	}
+
 	readonly Assembly game;
 
 	public GameInProcess(string folder) {

@@ -2,6 +2,7 @@ using System;
 using System.Runtime.CompilerServices;
 using Xunit;
 
+[Collection("in process")]
 public class RunRuleTests {
 	[Fact]
 	public void speedStopsAtZeroAndAGainDropsTheShownLavaThreefoldWhileALossMovesTheDisplayAFifth() {

@@ -5,9 +5,9 @@ using Xunit;
 // Jobs of the shop: its screens, items, buying with gold, and its marks after a run.
 public class ShopTests {
 	const string toShop = "wait 30; tap bt_exitTitle; wait 300; press pause; tap bt_gotoShopP; wait 60; ";
-	// The first run, until the lava takes the character, then its debrief.
-	const string run = "wait 30; tap bt_exitTitle; wait 300; touch; wait 100; tap bt_closeMeGameplay; wait 4800; tap bt_goOnPrincess; wait 5; tap bt_goOnMissions; ";
-	const string runToShop = run + "wait 200; tap bt_shopDebrief; wait 60; ";
+	// The first run, until the lava takes the character, then its debrief past the freed princess and the finished missions.
+	const string run = "wait 30; tap bt_exitTitle; wait 300; touch; wait 70; tap bt_closeMeGameplay; wait 6000; tap bt_goOnPrincess; wait 60; tap bt_goOnMissions; ";
+	const string runToShop = run + "wait 300; tap bt_shopDebrief; wait 60; ";
 
 	static int gold(string screen) {
 		return int.Parse(Regex.Match(screen, "text text: @ (.*)").Groups[1].Value.Replace(",", ""));
@@ -39,16 +39,16 @@ public class ShopTests {
 	[Fact]
 	public void aTapBuysTheNextLevelWithGoldAndSavesButNotWithoutEnoughGold() {
 		HostRun host = new HostRun();
-		string[] shows = host.run(runToShop + "show; tap boots; show; tap armor; tap armor; tap armor; tap armor; wait 5; show").Split("pages: ");
+		string[] shows = host.run(runToShop + "show; tap boots; show; tap armor; tap armor; tap armor; tap armor; tap armor; tap armor; wait 5; show").Split("pages: ");
 		int left = gold(shows[1]) - 80, level = 0;
 		Assert.Equal(left, gold(shows[2]));
 		Assert.Contains("text bootsLevel: 1/6\ntext bootsPrice: @ 250\n", shows[2]);
-		foreach (int price in new int[] { 100, 300, 700, 1500 }) {
+		foreach (int price in new int[] { 100, 300, 700, 1500, 3000, 6000 }) {
 			if (left < price) break;
 			left -= price;
 			level++;
 		}
-		Assert.InRange(level, 1, 3);
+		Assert.InRange(level, 1, 5);
 		Assert.Equal(left, gold(shows[3]));
 		Assert.Contains("text armorLevel: " + level + "/6\n", shows[3]);
 		Assert.Contains("\"armor\":" + level + ",", File.ReadAllText(Path.Combine(host.folder, "PlayerPrefs.txt")));
@@ -56,7 +56,7 @@ public class ShopTests {
 
 	[Fact]
 	public void theDebriefCountAndTheMenuMarkTheShopWhenSomethingCanBeBought() {
-		string[] pages = HostRun.once(run + "show; wait 200; show; tap bt_shopDebrief; wait 60; show").Split("pages: ");
+		string[] pages = HostRun.once(run + "show; wait 300; show; tap bt_shopDebrief; wait 60; show").Split("pages: ");
 		Assert.StartsWith("sc_debrief, sc_darkBG\n", pages[1]);
 		Assert.StartsWith("sc_debrief, mark_overall2,", pages[2]);
 		Assert.StartsWith("sc_mainMenu, mark_overall1, sc_shop,", pages[3]);

@@ -3,6 +3,7 @@ using UnityEngine;
 using Xunit;
 
 // Jobs of unlocking the full game, the sign-in service, the links and the star bursts.
+[Collection("in process")]
 public class UnlockTests {
 	const string toMenu = "wait 30; tap bt_exitTitle; wait 300; press pause; tap bt_showMainMenuP; wait 60; ";
 
