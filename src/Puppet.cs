@@ -8,6 +8,7 @@ public class Puppet : MonoBehaviour {
 	Dictionary<string, Action> updates = new Dictionary<string, Action>();
 	Dictionary<string, Tweener> tweens = new Dictionary<string, Tweener>();
 
+	// Puppets tick in the Play state on their own; nothing of theirs listens on a state's caller.
 	public static void SetCaller(ActiveState state, Caller caller) {
 	}
 
