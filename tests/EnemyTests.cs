@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Text.RegularExpressions;
@@ -11,7 +10,7 @@ using Xunit;
 [CollectionDefinition("enemies", DisableParallelization = true), Collection("enemies")]
 public class EnemyTests {
 	// The device is held upright from the start: the steering settles its orientation on its first readings.
-	const string strongRun = "tilt 0 0.2 -1; wait 30; tap bt_exitTitle; wait 290; touch; wait 70; tap bt_closeMeGameplay; ";
+	const string strongRun = "tilt 0 0.2 -1; " + HostRun.strongRun;
 	const string toQuests = "press pause; wait 5; tap bt_gotoShopP; wait 60; tap bt_showQuests; wait 30; show";
 
 	static int kills(string output) {
@@ -83,17 +82,16 @@ public class EnemyTests {
 
 	[Fact]
 	public void infiniteModeIsLockedUntilTheStoryIsFinishedThenRunsTheInfiniteLevel() {
-		const string toMenu = "wait 30; tap bt_exitTitle; wait 300; press pause; tap bt_showMainMenuP; wait 60; ";
-		Assert.StartsWith("sc_mainMainMenu", HostRun.once(toMenu + "tap bt_infinite; wait 60; show").Split("pages: ")[1]);
+		Assert.StartsWith("sc_mainMainMenu", HostRun.once(HostRun.toMenu + "tap bt_infinite; wait 60; show").Split("pages: ")[1]);
 		HostRun host = new HostRun();
 		GameInProcess game = new GameInProcess(host.folder);
 		game.wait(30);
 		object fpi = game.get("FPI", "instance");
 		fpi.GetType().GetMethod("finishedStory", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(fpi, null);
 		game.wait(3);
-		string output = host.run(toMenu + "tap bt_infinite; wait 140; touch; wait 70; tap bt_closeMeGameplay; wait 600; show");
+		string output = host.run(HostRun.toMenu + "tap bt_infinite; wait 140; touch; wait 70; tap bt_closeMeGameplay; wait 600; show");
 		Assert.DoesNotContain("exception:", output);
 		Assert.Contains("pages: sc_debrief", output);
-		Assert.Matches("\"bestDistanceNormal\":0,\"bestDistanceInfinite\":[1-9]", File.ReadAllText(Path.Combine(host.folder, "PlayerPrefs.txt")));
+		Assert.Matches("\"bestDistanceNormal\":0,\"bestDistanceInfinite\":[1-9]", host.saved);
 	}
 }

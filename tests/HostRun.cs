@@ -5,6 +5,14 @@ using System.IO;
 // Runs the built host in a working folder of its own, writes commands to its input and returns what it printed.
 public class HostRun {
 	public readonly string folder = Directory.CreateTempSubdirectory("climb").FullName;
+	// A first start reaches the main menu through the intro's run and the pause page.
+	public const string toMenu = "wait 30; tap bt_exitTitle; wait 300; press pause; tap bt_showMainMenuP; wait 60; ";
+	// The first start's run, thrown hard (the meter near its top), its tutorial closed.
+	public const string strongRun = "wait 30; tap bt_exitTitle; wait 290; touch; wait 70; tap bt_closeMeGameplay; ";
+
+	public string saved {
+		get { return File.ReadAllText(Path.Combine(folder, "PlayerPrefs.txt")); }
+	}
 
 	public string run(string commands) {
 		ProcessStartInfo info = new ProcessStartInfo("dotnet", Path.Combine(AppContext.BaseDirectory, "Host.dll")) {

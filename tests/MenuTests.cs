@@ -1,25 +1,21 @@
-using System.IO;
 using Xunit;
 
 // Jobs of the menus: settings, saved progress, new game, quit, unlocking, links.
 public class MenuTests {
-	// A first start reaches the main menu through the intro's run and the pause page.
-	const string toMenu = "wait 30; tap bt_exitTitle; wait 300; press pause; tap bt_showMainMenuP; wait 60; ";
-
 	[Fact]
 	public void settingsOpenFromTheMainMenuAndCloseSaving() {
 		HostRun host = new HostRun();
-		string output = host.run(toMenu + "tap SettingsButtonSurMainScreen; wait 20; show; tap bt_closeSoundControls; wait 30; show");
+		string output = host.run(HostRun.toMenu + "tap SettingsButtonSurMainScreen; wait 20; show; tap bt_closeSoundControls; wait 30; show");
 		string[] pages = output.Split("pages: ");
 		Assert.Contains("sc_sounds", pages[1]);
 		Assert.DoesNotContain("sc_sounds", pages[2]);
-		Assert.Contains("\"alreadyPlayed\":true", File.ReadAllText(Path.Combine(host.folder, "PlayerPrefs.txt")));
+		Assert.Contains("\"alreadyPlayed\":true", host.saved);
 	}
 
 	[Fact]
 	public void stepButtonsChangeTheVolumesAndASettingIsBackAtTheNextStart() {
 		HostRun host = new HostRun();
-		string output = host.run(toMenu + "tap SettingsButtonSurMainScreen; tap bt_SFX_left; tap bt_BGM_right; tap bt_BGM_left; tap bt_closeSoundControls; wait 5");
+		string output = host.run(HostRun.toMenu + "tap SettingsButtonSurMainScreen; tap bt_SFX_left; tap bt_BGM_right; tap bt_BGM_left; tap bt_closeSoundControls; wait 5");
 		Assert.Contains("volume: SFX 0.9\n", output);
 		Assert.Contains("volume: MasterMusic 1\nvolume: MasterMusic 0.9\n", output);
 		string next = host.run("wait 10");
@@ -29,18 +25,18 @@ public class MenuTests {
 	[Fact]
 	public void aLanguageButtonChoosesTheLanguageThatIsSaved() {
 		HostRun host = new HostRun();
-		host.run(toMenu + "tap SettingsButtonSurMainScreen; tap bt_german; tap bt_closeSoundControls; wait 5");
-		Assert.Contains("\"language\":" + (int)Language.german, File.ReadAllText(Path.Combine(host.folder, "PlayerPrefs.txt")));
+		host.run(HostRun.toMenu + "tap SettingsButtonSurMainScreen; tap bt_german; tap bt_closeSoundControls; wait 5");
+		Assert.Contains("\"language\":" + (int)Language.german, host.saved);
 	}
 
 	[Fact]
 	public void aNewGameKeepsTheSettingsAndReplaysTheIntro() {
 		HostRun host = new HostRun();
-		host.run(toMenu + "tap SettingsButtonSurMainScreen; tap bt_SFX_left; tap bt_closeSoundControls; wait 5");
+		host.run(HostRun.toMenu + "tap SettingsButtonSurMainScreen; tap bt_SFX_left; tap bt_closeSoundControls; wait 5");
 		string output = host.run("wait 30; tap bt_exitTitle; wait 60; tap SettingsButtonSurMainScreen; tap bt_newGameAsk; wait 20; show; tap bt_newGame; wait 100");
 		Assert.Matches("pages: [^\n]*pop_newGame", output);
 		Assert.Contains("movie: Intro(c2).mp4", output);
-		string saved = File.ReadAllText(Path.Combine(host.folder, "PlayerPrefs.txt"));
+		string saved = host.saved;
 		Assert.Contains("\"sfxPercent\":0.9", saved);
 		Assert.Contains("\"alreadyPlayed\":false", saved);
 	}

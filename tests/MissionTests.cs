@@ -10,7 +10,6 @@ public class MissionTests {
 
 	// A strong first run finishes m_survival_1 (1500 frames of play) and m_distance_0 (500 m) and dies
 	// within 4500 frames; its debrief opens on the new floor's screen, then lists the missions.
-	const string strongRun = "wait 30; tap bt_exitTitle; wait 290; touch; wait 70; tap bt_closeMeGameplay; ";
 	const string debrief = "wait 4800; tap bt_goOnPrincess; wait 5; ";
 	const string toShop = debrief + "tap bt_goOnMissions; wait 5; tap bt_shopDebrief; wait 5; show; tap bt_shopDebrief; wait 60; ";
 
@@ -26,7 +25,7 @@ public class MissionTests {
 
 	[Fact]
 	public void updateMissionsAdvanceInARunAndGoBackToZeroOnTheirResetTrigger() {
-		string output = HostRun.once(strongRun + toShop + "tap bt_showQuests; wait 30; show");
+		string output = HostRun.once(HostRun.strongRun + toShop + "tap bt_showQuests; wait 30; show");
 		string run = Regex.Match(output, @"distInput: (\d+) m").Groups[1].Value;
 		Assert.Contains("m_gold_0 " + run + "/1500", output);
 		Assert.Contains("m_noFallDistance_1 0/1000", output);
@@ -34,7 +33,7 @@ public class MissionTests {
 
 	[Fact]
 	public void anAccomplishedMissionThenTheAchievementItCompletesShowTheirPopupsInTurn() {
-		string[] shows = saved("m:achievement_desc_03\t69;0\n").run(strongRun + "wait 1400; show; wait 100; show; wait 150; show; wait 150; show").Split("pages: ");
+		string[] shows = saved("m:achievement_desc_03\t69;0\n").run(HostRun.strongRun + "wait 1400; show; wait 100; show; wait 150; show; wait 150; show").Split("pages: ");
 		Assert.DoesNotContain("pop_mission", shows[1]);
 		Assert.Contains("pop_mission", shows[2]);
 		Assert.Contains("text popupText: m_survival_1\n", shows[2]);
@@ -56,7 +55,7 @@ public class MissionTests {
 
 	[Fact]
 	public void theDebriefShowsTheFinishedMissionsThenGivesTheirRewardAndTheNextOnes() {
-		string[] shows = HostRun.once(strongRun + debrief + "show; tap bt_goOnMissions; wait 5; show; tap bt_shopDebrief; wait 5; show; tap bt_shopDebrief; wait 60; tap bt_showQuests; wait 30; show").Split("pages: ");
+		string[] shows = HostRun.once(HostRun.strongRun + debrief + "show; tap bt_goOnMissions; wait 5; show; tap bt_shopDebrief; wait 5; show; tap bt_shopDebrief; wait 60; tap bt_showQuests; wait 30; show").Split("pages: ");
 		Assert.StartsWith("sc_debrief_missions", shows[1]);
 		Assert.Contains("text debriefRow: m_distance_0 500/500\ntext debriefGaugeText: 2/40\ntext debriefRow1: m_survival_1 1500/1500", shows[1]);
 		Assert.StartsWith("sc_debrief,", shows[2]);
@@ -78,7 +77,7 @@ public class MissionTests {
 	[Fact]
 	public void missionsAreSavedRestoredAtTheNextStartAndClearedByANewGame() {
 		HostRun host = new HostRun();
-		host.run(strongRun + toShop);
+		host.run(HostRun.strongRun + toShop);
 		string[] shows = host.run("wait 30; tap bt_exitTitle; wait 100; tap bt_beginStartGame; wait 60; tap bt_showQuests; wait 30; show; tap bt_showMainMenu; wait 60; tap SettingsButtonSurMainScreen; wait 30; tap bt_newGameAsk; wait 30; tap bt_newGame; wait 400; show").Split("pages: ");
 		Assert.Contains("m_survival_2 0/10", shows[1]);
 		Assert.Matches("m_gold_0 [1-9][0-9]*/1500", shows[1]);

@@ -6,7 +6,6 @@ public class RunTests {
 	// First start: the intro leads into a run; a touch as the meter begins is a weak throw (about 12%),
 	// one 50 frames later a strong one (95%). The first run's tutorial is closed.
 	const string weakRun = "wait 30; tap bt_exitTitle; wait 240; touch; wait 70; tap bt_closeMeGameplay; ";
-	const string strongRun = "wait 30; tap bt_exitTitle; wait 290; touch; wait 70; tap bt_closeMeGameplay; ";
 	const string secondStartRun = "wait 30; tap bt_exitTitle; wait 100; tap demoPlay; wait 140; touch; ";
 	// Either throw passes the first floor and dies within 4500 frames; the debrief's floor and mission
 	// screens are carried on, then its count begins about 65 frames on and ends within 200.
@@ -32,7 +31,7 @@ public class RunTests {
 	[Fact]
 	public void theThrowsPercentSetsTheClimbWhichFrictionSlowsAndTheHudShowsTheRun() {
 		int weak = distance(HostRun.once(weakRun + debrief + "wait 200; show"));
-		string strong = HostRun.once(strongRun + "wait 120; show; " + debrief + "wait 200; show");
+		string strong = HostRun.once(HostRun.strongRun + "wait 120; show; " + debrief + "wait 200; show");
 		Assert.Matches("hud1, hud2\ntext FPS: 60.00", pages(strong)[1]);
 		Assert.InRange(weak, 300, distance(strong) - 50);
 		// Without friction the strong throw would climb some 1700 m.

@@ -1,4 +1,3 @@
-using System.IO;
 using System.Text.RegularExpressions;
 using Xunit;
 
@@ -51,7 +50,7 @@ public class ShopTests {
 		Assert.InRange(level, 1, 5);
 		Assert.Equal(left, gold(shows[3]));
 		Assert.Contains("text armorLevel: " + level + "/6\n", shows[3]);
-		Assert.Contains("\"armor\":" + level + ",", File.ReadAllText(Path.Combine(host.folder, "PlayerPrefs.txt")));
+		Assert.Contains("\"armor\":" + level + ",", host.saved);
 	}
 
 	[Fact]
