@@ -1,9 +1,10 @@
 using UnityEngine;
 
 /// <summary>
-/// A spawned enemy: moves by its speed under gravity, scrolls down with the climb (65 world units a
-/// unit of distance) and goes back to the pool once off screen. It carries the bonus that was due
-/// when it spawned, given by the kill.
+/// A spawned enemy: moves across the view by its speed under gravity and goes back to the pool once
+/// off screen. It carries the bonus that was due when it spawned, given by the kill. A spiked one
+/// hurts the character it meets and only a bomb kills it; a shooter fires its projectile
+/// (enemies/particles/NAME) at the character every 90 frames.
 /// </summary>
 public class BasicEnemy : MonoBehaviour, IPoolable, ICollidable {
 	public static float centerMinX;
@@ -16,6 +17,9 @@ public class BasicEnemy : MonoBehaviour, IPoolable, ICollidable {
 	public float gravity = 0.2f;
 	// The mission trigger a kill of this kind also counts for (a king, the goodies' beast).
 	public string killTrigger = string.Empty;
+	public bool spiked;
+	public string projectile = string.Empty;
+	int frames;
 	bool live, dangerous, gold, bomb, potion, horn;
 	Puppet pup;
 	ShadowCaster caster;
@@ -38,6 +42,7 @@ public class BasicEnemy : MonoBehaviour, IPoolable, ICollidable {
 		potion = GameHelper.spawnAPotion;
 		horn = GameHelper.spawnAHorn;
 		GameHelper.spawnGold = GameHelper.spawnBomb = GameHelper.spawnAPotion = GameHelper.spawnAHorn = false;
+		frames = 0;
 		caster.start();
 		pup.SetUpdate(update);
 	}
@@ -51,8 +56,11 @@ public class BasicEnemy : MonoBehaviour, IPoolable, ICollidable {
 		vY -= gravity;
 		Vector3 p = transform.position;
 		p.x += vX;
-		p.y += vY - GameMaster.helper.globalSpeed * 0.0075f * 65;
+		p.y += vY;
 		transform.position = p;
+		if (projectile != string.Empty && ++frames % 90 == 45) {
+			Pooled.instantiate("enemies/particles/" + projectile).GetComponent<BasicProjectile>().fire(p);
+		}
 		if (GameMaster.cam.WorldToScreenPoint(p).y < -200 || p.x < Master.minX - 100 || p.x > Master.maxX + 100) {
 			remove(false);
 		}

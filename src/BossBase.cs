@@ -3,7 +3,7 @@ using UnityEngine;
 /// <summary>
 /// The boss rises from below toward the character; each time they meet, the character's strike
 /// takes one of its hit points and knocks it back down. The last one defeats it, and the story's
-/// ending follows.
+/// ending follows. Dodged, it rises out of the view and comes back from below.
 /// </summary>
 public class BossBase : MonoBehaviour, ICollidable {
 	public int hp = 10;
@@ -18,6 +18,9 @@ public class BossBase : MonoBehaviour, ICollidable {
 
 	void rise() {
 		transform.Translate(0, riseSpeed, 0);
+		if (GameMaster.cam.WorldToScreenPoint(transform.position).y > GameMaster.cam.pixelHeight + 200) {
+			transform.Translate(0, -GameMaster.cam.pixelHeight - 1100, 0);
+		}
 	}
 
 	public void enterCollision(GameObject other, string layer, Bounds bounds) {

@@ -20,6 +20,9 @@ public class Cage : MonoBehaviour {
 			return;
 		}
 		GetComponent<Pooled>().pool();
+		if (MainChar.instance.isDead) {
+			return;
+		}
 		if (!isLocked) {
 			GameMaster.caller.Call("exitFloorSimple");
 			GameMaster.caller.Call("exitFloorCutscene");

@@ -40,7 +40,9 @@ public class Lava : MonoBehaviour {
 				AudioController.PlayMusic("Level " + Global.songNum + (calm ? " Calm" : " Normal"));
 			}
 		}
-		if (gap <= 0) {
+		if (gap <= 0 && MainChar.instance.spareHeart()) {
+			gap = 5;
+		} else if (gap <= 0) {
 			stop();
 			MainChar.instance.die();
 		}

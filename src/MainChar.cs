@@ -7,38 +7,59 @@ public class MainChar : MonoBehaviour, ICollidable {
 	public bool isDead;
 	public bool lastStomped;
 	public bool explosiveStrikes;
+	int heartsLeft;
 
 	void Awake() {
 		instance = this;
 		StatsCentral.getStatsForChar(this);
+		heartsLeft = myStats.hearts;
 		GetComponent<ColliderContainer>().setMediator(this);
 		GetComponent<Puppet>().SetUpdate(steer, "steer");
 	}
 
 	/// <summary>
-	/// Tilt steering: the character moves sideways 20 units a frame per unit of AccelControls.value.x,
-	/// within the play area.
+	/// Tilt steering: the character moves sideways 20 units a frame, and 2 more a boots level, per
+	/// unit of AccelControls.value.x, within the play area.
 	/// </summary>
 	void steer() {
 		if (inGame && !isDead) {
 			Vector3 p = transform.position;
-			p.x = Mathf.Clamp(p.x + AccelControls.value.x * 20, Master.minX, Master.maxX);
+			p.x = Mathf.Clamp(p.x + AccelControls.value.x * (20 + 2 * myStats.boots), Master.minX, Master.maxX);
 			transform.position = p;
 		}
 	}
 
 	/// <summary>
-	/// Striking an enemy kills it and speeds the climb by 10.
+	/// Striking an enemy kills it and speeds the climb by 10, and 3 more a sword level. A spiked
+	/// enemy or a projectile hurts instead.
 	/// </summary>
 	public void enterCollision(GameObject other, string layer, Bounds bounds) {
 		BasicEnemy enemy = other.GetComponent<BasicEnemy>();
+		BasicProjectile shot = other.GetComponent<BasicProjectile>();
 		Vector3 at = other.transform.position;
-		if (enemy && !isDead && enemy.kill("swordKill")) {
-			GameMaster.helper.globalSpeed += 10;
+		if (isDead) {
+			return;
+		}
+		if (shot || (enemy && enemy.spiked)) {
+			hurt();
+			if (shot) {
+				shot.GetComponent<Pooled>().pool();
+			}
+		} else if (enemy && enemy.kill("swordKill")) {
+			GameMaster.helper.globalSpeed += 10 + 3 * myStats.sword;
 			if (explosiveStrikes) {
 				Pooled.instantiate("PowerSparkle").transform.position = at;
 			}
 		}
+	}
+
+	/// <summary>
+	/// A hurt costs 40% of the climb speed, each armor level softening it (level 2 halves the loss),
+	/// and sets the missions that ask for no hurt back.
+	/// </summary>
+	public void hurt() {
+		GameMaster.helper.globalSpeed -= GameMaster.helper.globalSpeed * 0.4f / (1 + 0.5f * myStats.armor);
+		MissionMaster.reset("hurt");
 	}
 
 	/// <summary>
@@ -71,6 +92,19 @@ public class MainChar : MonoBehaviour, ICollidable {
 		}, 20);
 	}
 
+	/// <summary>
+	/// A spare heart (the floors' reward) saves the character once from the lava, which throws him
+	/// up 50 faster than it rises; the last one is the life.
+	/// </summary>
+	public bool spareHeart() {
+		if (heartsLeft <= 1) {
+			return false;
+		}
+		heartsLeft--;
+		GameMaster.helper.globalSpeed = GameMaster.helper.lavaSpeed + 50;
+		return true;
+	}
+
 	public void die() {
 		if (isDead) {
 			return;
@@ -89,8 +123,12 @@ public class MainChar : MonoBehaviour, ICollidable {
 		GameMaster.caller.Listen("exitFloorCutscene", leaveRocket);
 	}
 
+	/// <summary>
+	/// Leaving the cage, each extraction level speeds the climb by 10.
+	/// </summary>
 	void leaveRocket() {
 		GameMaster.caller.CancelListen("exitFloorCutscene", leaveRocket);
 		inGame = true;
+		GameMaster.helper.globalSpeed += 10 * myStats.extraction;
 	}
 }

@@ -18,7 +18,9 @@ public class MainCharStatsVO : MonoBehaviour {
 	public int hornMax;
 	public int hearts = 1;
 	/// <summary>
-	/// Fraction of the speed lost each update.
+	/// Fraction of the speed lost each update: 0.001, less 10% of it an oil level.
 	/// </summary>
-	public float friction = 0.001f;
+	public float friction {
+		get { return 0.001f * (1 - 0.1f * oil); }
+	}
 }

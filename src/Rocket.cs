@@ -18,6 +18,10 @@ public class Rocket : MonoBehaviour {
 	}
 
 	void carry() {
+		if (MainChar.instance.isDead) {
+			drop();
+			return;
+		}
 		transform.position = MainChar.instance.transform.position;
 		GameMaster.helper.globalSpeed = Mathf.Max(GameMaster.helper.globalSpeed, speed);
 	}

@@ -53,7 +53,7 @@ public class EnemyRuleTests {
 		Assert.Equal(1, game.call("MissionMaster", "getMissionByGroup", "monsters").advancement);
 		helper.globalSpeed = 0f;
 		game.type("GameHelper").GetField("spawnBomb").SetValue(null, true);
-		put("spikeBallLv1", 512, -384);
+		put("flyingLv1", 512, -384);
 		dynamic near = put("basicLv1", 512, -200), far = put("basicLv1", 512, -100);
 		game.wait(2);
 		Assert.True(pooled(near));
@@ -108,5 +108,81 @@ public class EnemyRuleTests {
 		game.wait(1);
 		Assert.True(finished);
 		Assert.Equal(1, game.get("SpecialEnemy", "numSpecialKilled"));
+	}
+
+	[Fact]
+	public void theSwordRaisesTheStrikesGainSpikesAndShotsHurtAndArmorSoftensTheHurt() {
+		toLauncher();
+		dynamic stats = game.get("Master", "stats").mainStats;
+		stats.sword = 2;
+		put("basicLv1", 512, -384);
+		game.wait(1);
+		Assert.Equal(16f, (float)helper.globalSpeed);
+		helper.globalSpeed = 100f;
+		dynamic spikes = put("spikeBallLv1", 512, -384);
+		game.wait(1);
+		Assert.Equal(60f, (float)helper.globalSpeed, 3);
+		Assert.False(pooled(spikes));
+		stats.armor = 2;
+		dynamic shot = game.call("Pooled", "instantiate", "enemies/particles/shooterLv1");
+		shot.GetComponent(game.type("BasicProjectile")).fire(vec(512, -200));
+		game.wait(30);
+		Assert.Equal(48f, (float)helper.globalSpeed, 3);
+		Assert.True(pooled(shot));
+	}
+
+	// The lava's first touch takes the spare heart of floor 8; after death no rocket carries and no
+	// cage counts a floor.
+	[Fact]
+	public void theLavaTakesTheSpareHeartFirstAndADeadCharacterIsNeitherCarriedNorCredited() {
+		game.get("Master", "stats").mainStats.hearts = 2;
+		game.get("Master", "stats").tutoShown = true;
+		toLauncher();
+		game.call("UnityEngine.Input", "setTouch", Activator.CreateInstance(game.type("UnityEngine.Vector2"), 512f, 384f));
+		game.wait(2);
+		float spared = 0;
+		for (int i = 0; i < 600 && !hero.isDead; i++) {
+			spared = Math.Max(spared, (float)helper.globalSpeed);
+			helper.globalSpeed = 0f;
+			game.wait(1);
+		}
+		Assert.True(hero.isDead);
+		Assert.InRange(spared, 50f, 70f);
+		bool credited = false;
+		game.get("GameMaster", "caller").Listen("exitFloorSimple", (Action)(() => credited = true));
+		dynamic cage = game.call("Pooled", "instantiate", "cage");
+		cage.transform.position = vec(512, -400);
+		cage.GetComponent(game.type("Cage")).init2();
+		dynamic rocket = game.call("Pooled", "instantiate", "MainChar/rocket7").GetComponent(game.type("Rocket"));
+		rocket.gameObject.GetComponent(game.type("Puppet")).SetUpdate(game.type("Rocket").GetMethod("carry", (System.Reflection.BindingFlags)36).CreateDelegate(typeof(Action), rocket), "update");
+		game.wait(2);
+		Assert.False(credited);
+		Assert.Equal(0f, (float)helper.globalSpeed);
+	}
+
+	[Fact]
+	public void theBeastRisesIntoTheWayOfACharacterWhoFollowsItAndItsStrikeCountsAGoodie() {
+		toLauncher();
+		game.call("FPI", "unlockNewFeature", 4);
+		helper.spawnBeast();
+		dynamic beast = null;
+		for (int i = 0; i < 200 && (beast == null || !pooled(beast)); i++) {
+			beast = beast ?? game.call("UnityEngine.GameObject", "Find", "Beast(Clone)");
+			if (beast != null) hero.transform.position = vec(beast.transform.position.x, -384);
+			game.wait(1);
+		}
+		Assert.Equal(1, game.call("MissionMaster", "getMissionByGroup", "goodie").advancement);
+	}
+
+	[Fact]
+	public void aDodgedBossComesBackFromBelow() {
+		toLauncher();
+		dynamic boss = game.call("Pooled", "instantiate", "bossBase");
+		boss.transform.position = vec(-2000, -1100);
+		boss.GetComponent(game.type("BossBase")).init2();
+		game.wait(120);
+		Assert.InRange((float)boss.transform.position.y, 0f, 584f);
+		game.wait(20);
+		Assert.True(boss.transform.position.y < -1100);
 	}
 }

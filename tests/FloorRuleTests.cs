@@ -61,6 +61,9 @@ public class FloorRuleTests {
 		Assert.Equal(0, helper.friction);
 		m.checkFriction();
 		Assert.Equal(0.001f * 1.21f, helper.friction, 6);
+		MainChar.instance.myStats.oil = 5;
+		m.checkFriction();
+		Assert.Equal(0.0005f * 1.21f, helper.friction, 6);
 	}
 
 	[Fact]

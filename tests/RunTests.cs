@@ -7,8 +7,8 @@ public class RunTests {
 	// one 50 frames later a strong one (95%). The first run's tutorial is closed.
 	const string weakRun = "wait 30; tap bt_exitTitle; wait 240; touch; wait 70; tap bt_closeMeGameplay; ";
 	const string secondStartRun = "wait 30; tap bt_exitTitle; wait 100; tap demoPlay; wait 140; touch; ";
-	// Either throw passes the first floor and dies within 4500 frames; the debrief's floor and mission
-	// screens are carried on, then its count begins about 65 frames on and ends within 200.
+	// Either throw dies within 4500 frames, the strong one past the first floor; the debrief's floor and
+	// mission screens are carried on, then its count begins about 65 frames on and ends within 200.
 	const string debrief = "wait 4800; tap bt_goOnPrincess; wait 5; tap bt_goOnMissions; wait 5; ";
 
 	static string[] pages(string output) {
@@ -43,7 +43,7 @@ public class RunTests {
 		string[] p = pages(HostRun.once(weakRun + "wait 3000; show; wait 1500; show"));
 		Assert.StartsWith("hud1, hud2\n", p[1]);
 		Assert.Contains("music: Level 1 Normal", p[1]);
-		Assert.StartsWith("sc_newPrincess", p[2]);
+		Assert.StartsWith("sc_debrief", p[2]);
 	}
 
 	[Fact]
@@ -78,7 +78,7 @@ public class RunTests {
 		Assert.Contains("volume: Music 0\n", p[1]);
 		Assert.StartsWith("hud1, hud2\n", p[3]);
 		Assert.StartsWith("sc_pause", p[4]);
-		Assert.StartsWith("sc_newPrincess", p[5]);
+		Assert.StartsWith("sc_debrief", p[5]);
 		Assert.DoesNotContain("sc_pause", p[6]);
 	}
 
