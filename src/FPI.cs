@@ -2089,6 +2089,8 @@ public class FPI {
 
     public void hideUnlock (UI bt) {
         UI.getPage("pop_unlock").hide(false);
+        hideDarkBG();
+        UI.enableAllButtons();
     }
 
     public void privacyPolicy (UI bt) {

@@ -12,6 +12,7 @@ public class UnlockTests {
 		Assert.Contains("pop_unlock2", pages[1]);
 		Assert.Contains("pop_unlock,", pages[2]);
 		Assert.DoesNotContain("pop_unlock", pages[3]);
+		Assert.DoesNotContain("sc_darkBG", pages[3]);
 		Assert.DoesNotContain("sc_mainMainMenu", pages[4]);
 	}
 
