@@ -1107,6 +1107,7 @@ public class FPI {
         Page obj = UI.getPage("pop_newGame");
         UI.disableAllButtonsButTag("areYouSure");
         obj.show(false, false);
+        PuppetMaster.WaitToDo(newGameAsk2, 30, ActiveState.Generic);
         showDarkBG();
     }
 
@@ -1159,6 +1160,7 @@ public class FPI {
         }
 
         UI.getPage("pop_newGame").hide(false);
+        UI.getPage("sc_sounds").hide(false);
         UI.hideGroup("beatBoss");
         hideDarkBG();
         showIntro();//intro again

@@ -33,9 +33,10 @@ public class MenuTests {
 	public void aNewGameKeepsTheSettingsAndReplaysTheIntro() {
 		HostRun host = new HostRun();
 		host.run(HostRun.toMenu + "tap SettingsButtonSurMainScreen; tap bt_SFX_left; tap bt_closeSoundControls; wait 5");
-		string output = host.run("wait 30; tap bt_exitTitle; wait 60; tap SettingsButtonSurMainScreen; tap bt_newGameAsk; wait 20; show; tap bt_newGame; wait 100");
+		string output = host.run("wait 30; tap bt_exitTitle; wait 60; tap SettingsButtonSurMainScreen; tap bt_newGameAsk; wait 30; show; tap bt_newGame; wait 400; show");
 		Assert.Matches("pages: [^\n]*pop_newGame", output);
 		Assert.Contains("movie: Intro(c2).mp4", output);
+		Assert.DoesNotContain("sc_sounds", output.Split("pages: ")[2]);
 		string saved = host.saved;
 		Assert.Contains("\"sfxPercent\":0.9", saved);
 		Assert.Contains("\"alreadyPlayed\":false", saved);
