@@ -943,6 +943,7 @@ public class FPI {
         transitTo(showMainMenu2);
     }
     public void showMainMenuP (UI bt) {
+        hideDarkBG();
         transitTo(showMainMenu2);
     }
 

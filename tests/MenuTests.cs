@@ -43,6 +43,13 @@ public class MenuTests {
 	}
 
 	[Fact]
+	public void pauseThenMainMenuLeavesNoDarkBackgroundOverTheMenuOrTheNextRun() {
+		string[] pages = HostRun.once(HostRun.toMenu + "show; tap demoPlay; wait 200; show").Split("pages: ");
+		Assert.StartsWith("sc_mainMainMenu, sc_social\n", pages[1]);
+		Assert.StartsWith("MissionOverviewForLaunch, launcher\n", pages[2]);
+	}
+
+	[Fact]
 	public void quitEndsTheProgram() {
 		string output = HostRun.once("wait 10; press Quit; wait 10; show");
 		Assert.EndsWith("quit", output.TrimEnd());
