@@ -1330,6 +1330,8 @@ public class FPI {
         SoundPackagesPackage.loadUIMusic();
         AudioController.PlayMusic("Shop");
         UI.getPage("sc_mainMenu").show(false, false);
+        UI.getPage("sc_mainMainMenu").hide(true);
+        UI.getPage("sc_social").hide(true);
 
         UI.getPage("launcher").hide(true);
         UI.hideGroup("hud", true);

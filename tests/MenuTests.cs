@@ -50,6 +50,11 @@ public class MenuTests {
 	}
 
 	[Fact]
+	public void theShopOpenedFromTheMainMenuStandsAlone() {
+		Assert.Contains("pages: sc_mainMenu, sc_shop, armory\n", HostRun.once(HostRun.toMenu + "tap bt_beginStartGame; wait 60; show"));
+	}
+
+	[Fact]
 	public void quitEndsTheProgram() {
 		string output = HostRun.once("wait 10; press Quit; wait 10; show");
 		Assert.EndsWith("quit", output.TrimEnd());
