@@ -71,7 +71,10 @@ public class MissionTests {
 		Assert.Matches("pages: .*sc_newKey", output);
 		Assert.Contains("text missionsGaugeText: 40/40", output);
 		Assert.Matches("pages: .*sc_mainMainMenu, beatBossBanner", output);
-		Assert.Contains("sc_pause2", saved(finished(70)).run("wait 30; tap bt_exitTitle; wait 300; press pause; wait 5; show"));
+		string[] paused = saved(finished(70)).run("wait 30; tap bt_exitTitle; wait 300; press pause; wait 5; show; tap bt_resume2; wait 5; show; press pause; wait 5; tap bt_showMainMenuP2; wait 60; show").Split("pages: ");
+		Assert.Contains("sc_pause2", paused[1]);
+		Assert.Contains("hud1", paused[2]);
+		Assert.StartsWith("sc_mainMainMenu", paused[3]);
 	}
 
 	[Fact]
