@@ -17,6 +17,7 @@ static class Program {
 			} else if (w[0] == "tap" && arg != "") {
 				GameObject g = GameObject.Find(arg);
 				if (g == null) Console.WriteLine("no active object " + arg);
+				else if (g.GetComponent<Collider>() != null && !g.GetComponent<Collider>().enabled) Console.WriteLine("can't touch " + arg + ": its collider is off");
 				else g.SendMessage("select", false, SendMessageOptions.DontRequireReceiver);
 				PlayerLoop.Frame();
 			} else if (w[0] == "touch" && arg == "") {

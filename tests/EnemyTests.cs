@@ -89,7 +89,7 @@ public class EnemyTests {
 		object fpi = game.get("FPI", "instance");
 		fpi.GetType().GetMethod("finishedStory", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(fpi, null);
 		game.wait(3);
-		string output = host.run(HostRun.toMenu + "tap bt_infinite; wait 140; touch; wait 70; tap bt_closeMeGameplay; wait 600; show");
+		string output = host.run(HostRun.toMenu + "tap bt_infinite; wait 140; touch; wait 100; tap bt_closeMeGameplay; wait 600; show");
 		Assert.DoesNotContain("exception:", output);
 		Assert.Contains("pages: sc_debrief", output);
 		Assert.Matches("\"bestDistanceNormal\":0,\"bestDistanceInfinite\":[1-9]", host.saved);

@@ -8,7 +8,7 @@ public class HostRun {
 	// A first start reaches the main menu through the intro's run and the pause page.
 	public const string toMenu = "wait 30; tap bt_exitTitle; wait 300; press pause; tap bt_showMainMenuP; wait 60; ";
 	// The first start's run, thrown hard (the meter near its top), its tutorial closed.
-	public const string strongRun = "wait 30; tap bt_exitTitle; wait 290; touch; wait 70; tap bt_closeMeGameplay; ";
+	public const string strongRun = "wait 30; tap bt_exitTitle; wait 290; touch; wait 100; tap bt_closeMeGameplay; ";
 
 	public string saved {
 		get { return File.ReadAllText(Path.Combine(folder, "PlayerPrefs.txt")); }

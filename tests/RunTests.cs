@@ -5,7 +5,7 @@ using Xunit;
 public class RunTests {
 	// First start: the intro leads into a run; a touch as the meter begins is a weak throw (about 12%),
 	// one 50 frames later a strong one (95%). The first run's tutorial is closed.
-	const string weakRun = "wait 30; tap bt_exitTitle; wait 240; touch; wait 70; tap bt_closeMeGameplay; ";
+	const string weakRun = "wait 30; tap bt_exitTitle; wait 240; touch; wait 100; tap bt_closeMeGameplay; ";
 	const string secondStartRun = "wait 30; tap bt_exitTitle; wait 100; tap demoPlay; wait 140; touch; ";
 	// Either throw passes the first floor and dies within 4500 frames; the debrief's floor and mission
 	// screens are carried on, then its count begins about 65 frames on and ends within 200.
@@ -72,7 +72,7 @@ public class RunTests {
 
 	[Fact]
 	public void pauseStopsTheRunUntilResumedAndThePauseKeyActsOnlyInARun() {
-		string[] p = pages(HostRun.once("wait 30; press pause; show; tap bt_exitTitle; wait 240; touch; wait 70; tap bt_closeMeGameplay; wait 100; tap bt_pause; wait 4500; show; tap bt_resume; wait 5; show; press pause; show; tap bt_resume; wait 4300; show; press pause; show"));
+		string[] p = pages(HostRun.once("wait 30; press pause; show; tap bt_exitTitle; wait 240; touch; wait 100; tap bt_closeMeGameplay; wait 100; tap bt_pause; wait 4500; show; tap bt_resume; wait 5; show; press pause; show; tap bt_resume; wait 4300; show; press pause; show"));
 		Assert.DoesNotContain("sc_pause", p[1]);
 		Assert.StartsWith("sc_pause, sc_darkBG\n", p[2]);
 		Assert.Contains("volume: Music 0\n", p[1]);

@@ -5,7 +5,7 @@ using Xunit;
 public class ShopTests {
 	const string toShop = "wait 30; tap bt_exitTitle; wait 300; press pause; tap bt_gotoShopP; wait 60; ";
 	// The first run, until the lava takes the character, then its debrief past the freed princess and the finished missions.
-	const string run = "wait 30; tap bt_exitTitle; wait 300; touch; wait 70; tap bt_closeMeGameplay; wait 6000; tap bt_goOnPrincess; wait 60; tap bt_goOnMissions; ";
+	const string run = "wait 30; tap bt_exitTitle; wait 300; touch; wait 100; tap bt_closeMeGameplay; wait 6000; tap bt_goOnPrincess; wait 60; tap bt_goOnMissions; ";
 	const string runToShop = run + "wait 300; tap bt_shopDebrief; wait 60; ";
 
 	static int gold(string screen) {

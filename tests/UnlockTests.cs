@@ -6,7 +6,7 @@ using Xunit;
 public class UnlockTests {
 	[Fact]
 	public void aLockedGameOffersTheUnlockAndPlaysOnlyTheDemo() {
-		string output = HostRun.once(HostRun.toMenu + "tap fullPlay; tap bt_buyGame; wait 5; show; tap bt_hideParent2; tap bt_showUnlock; wait 30; show; tap bt_hideUnlock; wait 30; show; tap demoPlay; wait 5; show");
+		string output = HostRun.once(HostRun.toMenu + "tap fullPlay; tap bt_buyGame; wait 5; show; tap bt_hideParent2; wait 30; tap bt_showUnlock; wait 30; show; tap bt_hideUnlock; wait 30; show; tap demoPlay; wait 5; show");
 		string[] pages = output.Split("pages: ");
 		Assert.Contains("no active object fullPlay", pages[0]);
 		Assert.Contains("pop_unlock2", pages[1]);
