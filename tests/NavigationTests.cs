@@ -1,0 +1,24 @@
+using System.Linq;
+using Xunit;
+
+// Jobs of the keys and the gamepad in the menus.
+public class NavigationTests {
+	static string presses(string button, int times) {
+		return string.Concat(Enumerable.Repeat("press " + button + "; ", times));
+	}
+
+	[Fact]
+	public void keysHighlightASliderOfTheSettingsStepItAndChooseALanguage() {
+		HostRun host = new HostRun();
+		string output = host.run(HostRun.toMenu + "tap SettingsButtonSurMainScreen; " + presses("down", 4) + presses("left", 2) + presses("down", 8) + "press select; tap bt_closeSoundControls; wait 5");
+		Assert.Contains("highlight sfx slider\nvolume: SFX 0.9\nsound: enemy_projectile\nvolume: SFX 0.79999995\n", output);
+		Assert.Contains("\"language\":" + (int)Language.german, host.saved);
+	}
+
+	[Fact]
+	public void keysDoNothingInAPopupUntilItsLockEnds() {
+		string[] pages = HostRun.once("wait 30; tap bt_exitTitle; wait 290; touch; wait 65; press down; press select; show; wait 30; press down; press select; show").Split("pages: ");
+		Assert.Contains("pop_tuto", pages[1]);
+		Assert.DoesNotContain("pop_tuto", pages[2]);
+	}
+}
