@@ -38,9 +38,8 @@ public class Slider : UI {
 
 			
 		if (selected ) {
-			// Keyboard steps add 0.1 to the percent, but that result is passed as a value, so it
-			// matches the percent only when min is 0 and max is 1.
-			changeValue(percent + val*0.1f,false);
+			// Keyboard steps move the value by a tenth of its range.
+			changeValue(value + val*0.1f*(max-min),false);
 		}
 	}	
 	

@@ -10,8 +10,9 @@ public class NavigationTests {
 	[Fact]
 	public void keysHighlightASliderOfTheSettingsStepItAndChooseALanguage() {
 		HostRun host = new HostRun();
-		string output = host.run(HostRun.toMenu + "tap SettingsButtonSurMainScreen; " + presses("down", 4) + presses("left", 2) + presses("down", 8) + "press select; tap bt_closeSoundControls; wait 5");
+		string output = host.run(HostRun.toMenu + "tap SettingsButtonSurMainScreen; " + presses("down", 4) + presses("left", 2) + presses("down", 3) + "press right; " + presses("down", 5) + "press select; tap bt_closeSoundControls; wait 5");
 		Assert.Contains("highlight sfx slider\nvolume: SFX 0.9\nsound: enemy_projectile\nvolume: SFX 0.79999995\n", output);
+		Assert.Contains("\"sensitivity\":1.15", host.saved);
 		Assert.Contains("\"language\":" + (int)Language.german, host.saved);
 	}
 
