@@ -39,6 +39,16 @@ public class GameInProcess {
 		for (int i = 0; i < frames; i++) call("UnityEngine.PlayerLoop", "Frame");
 	}
 
+	// The first start's way to the main menu, as HostRun.toMenu.
+	public void toMenu() {
+		wait(30);
+		tap("bt_exitTitle");
+		wait(300);
+		press("pause");
+		tap("bt_showMainMenuP");
+		wait(60);
+	}
+
 	public void tap(string name) {
 		dynamic go = call("UnityEngine.GameObject", "Find", name);
 		go.SendMessage("select", false, (dynamic)Enum.ToObject(game.GetType("UnityEngine.SendMessageOptions"), 1));

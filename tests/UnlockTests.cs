@@ -30,12 +30,7 @@ public class UnlockTests {
 	public void aPurchaseTheStoreCompletesUnlocksTheGameForGood() {
 		HostRun host = new HostRun();
 		GameInProcess game = new GameInProcess(host.folder);
-		game.wait(30);
-		game.tap("bt_exitTitle");
-		game.wait(300);
-		game.press("pause");
-		game.tap("bt_showMainMenuP");
-		game.wait(60);
+		game.toMenu();
 		// The kitten page: the first close freezes the buttons for 30 frames, then stars burst.
 		game.call("UI", "getPage", "sc_kitten").show(false, false);
 		game.tap("bt_hideKitten");
