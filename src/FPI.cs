@@ -943,6 +943,7 @@ public class FPI {
         transitTo(showMainMenu2);
     }
     public void showMainMenuP (UI bt) {
+        hideDarkBG();
         transitTo(showMainMenu2);
     }
 
@@ -1107,6 +1108,7 @@ public class FPI {
         Page obj = UI.getPage("pop_newGame");
         UI.disableAllButtonsButTag("areYouSure");
         obj.show(false, false);
+        PuppetMaster.WaitToDo(newGameAsk2, 30, ActiveState.Generic);
         showDarkBG();
     }
 
@@ -1159,6 +1161,7 @@ public class FPI {
         }
 
         UI.getPage("pop_newGame").hide(false);
+        UI.getPage("sc_sounds").hide(false);
         UI.hideGroup("beatBoss");
         hideDarkBG();
         showIntro();//intro again
@@ -1327,6 +1330,8 @@ public class FPI {
         SoundPackagesPackage.loadUIMusic();
         AudioController.PlayMusic("Shop");
         UI.getPage("sc_mainMenu").show(false, false);
+        UI.getPage("sc_mainMainMenu").hide(true);
+        UI.getPage("sc_social").hide(true);
 
         UI.getPage("launcher").hide(true);
         UI.hideGroup("hud", true);
@@ -2089,6 +2094,8 @@ public class FPI {
 
     public void hideUnlock (UI bt) {
         UI.getPage("pop_unlock").hide(false);
+        hideDarkBG();
+        UI.enableAllButtons();
     }
 
     public void privacyPolicy (UI bt) {

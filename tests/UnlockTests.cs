@@ -6,12 +6,13 @@ using Xunit;
 public class UnlockTests {
 	[Fact]
 	public void aLockedGameOffersTheUnlockAndPlaysOnlyTheDemo() {
-		string output = HostRun.once(HostRun.toMenu + "tap fullPlay; tap bt_buyGame; wait 5; show; tap bt_hideParent2; tap bt_showUnlock; wait 30; show; tap bt_hideUnlock; wait 30; show; tap demoPlay; wait 5; show");
+		string output = HostRun.once(HostRun.toMenu + "tap fullPlay; tap bt_buyGame; wait 5; show; tap bt_hideParent2; wait 30; tap bt_showUnlock; wait 30; show; tap bt_hideUnlock; wait 30; show; tap demoPlay; wait 5; show");
 		string[] pages = output.Split("pages: ");
 		Assert.Contains("no active object fullPlay", pages[0]);
 		Assert.Contains("pop_unlock2", pages[1]);
 		Assert.Contains("pop_unlock,", pages[2]);
 		Assert.DoesNotContain("pop_unlock", pages[3]);
+		Assert.DoesNotContain("sc_darkBG", pages[3]);
 		Assert.DoesNotContain("sc_mainMainMenu", pages[4]);
 	}
 
@@ -29,12 +30,7 @@ public class UnlockTests {
 	public void aPurchaseTheStoreCompletesUnlocksTheGameForGood() {
 		HostRun host = new HostRun();
 		GameInProcess game = new GameInProcess(host.folder);
-		game.wait(30);
-		game.tap("bt_exitTitle");
-		game.wait(300);
-		game.press("pause");
-		game.tap("bt_showMainMenuP");
-		game.wait(60);
+		game.toMenu();
 		// The kitten page: the first close freezes the buttons for 30 frames, then stars burst.
 		game.call("UI", "getPage", "sc_kitten").show(false, false);
 		game.tap("bt_hideKitten");
