@@ -72,6 +72,7 @@ public class BasicEnemy : MonoBehaviour, IPoolable, ICollidable {
 		}
 		giveBonus();
 		MissionMaster.trigger(trigger);
+		GameMaster.helper.onKill(trigger);
 		if (killTrigger != string.Empty) {
 			MissionMaster.trigger(killTrigger);
 		}

@@ -275,6 +275,33 @@ public class GameHelper {
 		}
 	}
 	private int _combo;
+	public bool dashed;
+
+	/// <summary>
+	/// A kill by a bomb counts for that bomb's tally (bombKill2). A strike counts as a kill without a dash until the
+	/// run's first dash; one within a second of the last (comboBoostProgress) carries the combo on: its second strike
+	/// makes a combo, and each strike after the first speeds the climb by 2 more (2, 4, 6...), every unit of that
+	/// bonus a speedBonusGenerated.
+	/// </summary>
+	public void onKill(string trigger) {
+		if (trigger == "bombKill") {
+			MissionMaster.trigger("bombKill2");
+		} else if (trigger == "swordKill") {
+			if (!dashed) {
+				MissionMaster.trigger("noDashKill");
+			}
+			combo = comboBoostProgress > 0 ? combo + 1 : 1;
+			comboBoostProgress = 1;
+			if (combo == 2) {
+				MissionMaster.trigger("combo");
+			}
+			int bonus = 2 * (combo - 1);
+			globalSpeed += bonus;
+			for (int i = 0; i < bonus; i++) {
+				MissionMaster.trigger("speedBonusGenerated");
+			}
+		}
+	}
 	private float _globalSpeed;
 	public float globalSpeed{
 		get{
@@ -391,6 +418,7 @@ public class GameHelper {
 		updateTime();
 		// The display offset decays by 2% each update.
 		addedDisplaySpeed *= 0.98f;
+		comboBoostProgress -= 1 / 60f;
 	}
 
 
