@@ -574,6 +574,7 @@ public class GameHelper {
 		
 		
 		GameMaster.caller.Call("Launch");
+		PuppetMaster.SetUpdate(SurfaceController.update, "surface");
 
 		Global.songNum = lastSong;
 	}
