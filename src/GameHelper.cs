@@ -318,6 +318,10 @@ public class GameHelper {
 				Lava.addedDisplaySpeed -= currentAdd * 3;
 			}
 
+			// Reaching the top of the speed meter hits the ceiling.
+			if (value >= speedMeter.maxSpeed && _globalSpeed < speedMeter.maxSpeed) {
+				MissionMaster.trigger("ceiling");
+			}
 			_globalSpeed = value;
 			speedMeter.curSpeed = value;
 			// A drop in speed moves the display value only a fifth as much as a gain would.
