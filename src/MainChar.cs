@@ -51,7 +51,7 @@ public class MainChar : MonoBehaviour, ICollidable {
 		GameMaster.helper.enterPower();
 		explosiveStrikes = true;
 		MissionMaster.trigger("potion");
-		power.StartPotion(myStats.potion);
+		power.StartPotion(myStats.potion - 1);
 		PuppetMaster.WaitToDo(power.StartPotionFade, frames - 90, "potionFade");
 		PuppetMaster.WaitToDo(() => {
 			explosiveStrikes = false;

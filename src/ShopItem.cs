@@ -3,7 +3,8 @@ using System.Reflection;
 
 /// <summary>
 /// A shop entry for one upgrade of MainCharStatsVO (named by stat), with the price of each level;
-/// a tap buys the next level when the gold affords it.
+/// a tap buys the next level when the gold affords it. Every level bought counts for KNIGHT OF THE ROUND TABLE
+/// (allBought), whose 55 are all the levels of the shop.
 /// </summary>
 public class ShopItem : Button {
 	public static int numNotBought;
@@ -60,6 +61,13 @@ public class ShopItem : Button {
 		if (check) check.buy();
 		upgrade.SetValue(Master.stats.mainStats, level + 1);
 		Master.stats.golds -= price;
+		// The first potion, bought once floor 3 opened its tab, starts the potion spawn (unlockNewFeature adds it
+		// at floor 3 only when one is owned).
+		if (stat == "potion" && level == 1) {
+			Master.stats.bonusSpawns.Add(new BonusVO("potion", 700, 1825, .5f));
+		}
+		MissionMaster.trigger("allBought");
+		MissionMaster.save();
 		StatsCentral.save();
 		Master.caller.Call("updateStats");
 	}
