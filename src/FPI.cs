@@ -109,6 +109,7 @@ public class FPI {
         
         Master.caller.Listen("MissionsFinished",showHaveKey);
         Master.caller.Listen("AllMissionsFinished",allMissionsFinished);
+        Master.caller.Listen("goOnWithContinue",goOnWithContinue);
 
         Master.caller.Listen("BossKilled", onBossKilled);
 
@@ -1703,6 +1704,13 @@ public class FPI {
         } else {
             UI.getPage("sc_missions2").show(false, false);
         }
+    }
+
+    /// <summary>
+    /// The continue after the all-missions page: the page closes over the debrief, which goes on.
+    /// </summary>
+    void goOnWithContinue () {
+        UI.getPage("sc_allMissions").hide(false);
     }
 
     /// <summary>
