@@ -84,4 +84,36 @@ public class MissionTests {
 		Assert.Contains("m_survival_1 0/1500", shows[2]);
 		Assert.Contains("m_gold_0 0/1500", shows[2]);
 	}
+
+	// Three runs, each from the save the last one wrote: a throw at the top of the meter, strikes in quick
+	// succession and no dash; a dash; the potion bought (the second run opened its tab) and struck, no dash.
+	[Fact]
+	public void perfectLaunchesCombosKillsWithoutADashThePotionAndEachLevelBoughtAdvanceByPlay() {
+		HostRun host = new HostRun();
+		const string toQuests = "tap bt_goOnPrincess; wait 30; tap bt_goOnPrincess; wait 30; tap bt_goOnPrincess; wait 30; show; tap bt_goOnMissions; wait 5; tap bt_shopDebrief; wait 5; tap bt_shopDebrief; wait 60; tap bt_showQuests; wait 30; show; ";
+		const string fromShop = "tilt 0 0.2 -1; wait 30; tap bt_exitTitle; wait 100; tap bt_beginStartGame; wait 60; ";
+		string first = host.run("tilt 0 0.2 -1; wait 30; tap bt_exitTitle; wait 291; touch; wait 70; tap bt_closeMeGameplay; tilt 0.5 0.2 -0.8; wait 8000; " + toQuests);
+		Assert.Contains("m_launch_0 1/1", first);
+		Assert.Contains("m_speedBonus_0 3/3", first);
+		Assert.Contains("m_survival_2 0/10", host.run(fromShop + "tap bt_gotoGameplay; wait 225; touch; tilt 0.5 0.2 -0.8; wait 60; touch; wait 8000; " + toQuests));
+		string third = host.run(fromShop + "tap bt_potions; wait 30; tap potion; wait 5; tap bt_gotoGameplay; wait 225; touch; " + string.Concat(Enumerable.Repeat("tilt 0.3 0.2 -0.8; wait 300; tilt -0.3 0.2 -0.8; wait 300; ", 14)) + toQuests + "tap bt_showAchievements; wait 30; show");
+		Assert.Contains("m_survival_2 10/10", third);
+		Assert.Contains("m_potion_1 1/5", third);
+		Assert.Contains("achievement_desc_04 1/55", third);
+	}
+
+	[Fact]
+	public void aThrowShortOfTheTopBreaksAStreakOfPerfectLaunches() {
+		Assert.Contains("m_launch_2 0/2", saved("m:m_launch_0\t1;1\nm:m_launch_1\t2;1\nm:m_launch_2\t1;0\n").run(HostRun.strongRun + toShop + "tap bt_showQuests; wait 30; show"));
+	}
+
+	// The last of the missions, finished in a run (after the boss the key needs all 70), opens the all-missions
+	// page over the debrief: it closes and the count goes on.
+	[Fact]
+	public void theAllMissionsPageClosesAndTheDebriefGoesOn() {
+		string[] shows = saved(string.Concat(all.Where(d => d != "m_distance_0").Select(d => "m:" + d + "\t1;1\n")) + "missionKeys\tinfinite\nmissionGoal\t70\n").run(HostRun.strongRun + debrief + "tap bt_goOnMissions; wait 5; show; wait 10; show; wait 100; show").Split("pages: ");
+		Assert.Contains("sc_allMissions", shows[1]);
+		Assert.DoesNotContain("sc_allMissions", shows[2]);
+		Assert.Matches("distInput: [1-9]", shows[3]);
+	}
 }

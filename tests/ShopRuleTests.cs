@@ -81,4 +81,17 @@ public class ShopRuleTests {
 		Master.stats.golds = 600000;
 		Assert.Equal(500000, Master.stats.golds);
 	}
+
+	[Fact]
+	public void everyLevelBoughtCountsAndAllOfThemEarnKnightOfTheRoundTableTheFirstPotionStartsItsSpawn() {
+		item("boots");
+		MissionMaster.resetAll();
+		Master.stats.golds = 500000;
+		foreach (ShopItem i in UI.getPage("sc_shop").GetComponentsInChildren<ShopItem>(true)) {
+			for (int n = 0; n < 8; n++) i.select();
+		}
+		MissionVO knight = MissionMaster.achievements.Find(s => s.mission.trigger == "allBought").mission;
+		Assert.True(knight.finished && knight.advancement == 55);
+		Assert.Single(Master.stats.bonusSpawns, b => b.name == "potion");
+	}
 }
