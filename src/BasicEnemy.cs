@@ -58,7 +58,7 @@ public class BasicEnemy : MonoBehaviour, IPoolable, ICollidable {
 		p.x += vX;
 		p.y += vY;
 		transform.position = p;
-		if (projectile != string.Empty && ++frames % 90 == 45) {
+		if (projectile != string.Empty && ++frames % 150 == 75) {
 			Pooled.instantiate("enemies/particles/" + projectile).GetComponent<BasicProjectile>().fire(p);
 		}
 		if (GameMaster.cam.WorldToScreenPoint(p).y < -200 || p.x < Master.minX - 100 || p.x > Master.maxX + 100) {

@@ -62,8 +62,9 @@ public class EnemyRuleTests {
 	}
 
 	[Fact]
-	public void thePotionPowerLastsFiveSecondsWithoutFrictionAndAPausePutsItsEndOff() {
+	public void thePotionPowerLastsFiveSecondsAndOneALevelWithoutFrictionAndAPausePutsItsEndOff() {
 		toLauncher();
+		game.get("Master", "stats").mainStats.potion = 1;
 		game.type("GameHelper").GetField("spawnAPotion").SetValue(null, true);
 		put("basicLv1", 512, -384);
 		game.wait(1);
@@ -75,7 +76,7 @@ public class EnemyRuleTests {
 		game.press("pause");
 		game.wait(600);
 		game.tap("bt_resume");
-		game.wait(290);
+		game.wait(350);
 		Assert.True(helper.inPower);
 		game.wait(10);
 		Assert.False(helper.inPower || hero.explosiveStrikes);

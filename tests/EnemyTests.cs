@@ -35,11 +35,6 @@ public class EnemyTests {
 		Assert.InRange(kills(pages[2]), 1, 74);
 	}
 
-	// Tilting sweeps the character across the tower, into the enemies and away from the shots.
-	static string steered(int frames) {
-		return string.Concat(Enumerable.Repeat("tilt 0.4 0.2 -1; wait 40; tilt -0.4 0.2 -1; wait 40; ", frames / 80));
-	}
-
 	static int lastFloor(HostRun host) {
 		return int.Parse(Regex.Match(host.saved, "\"lastFloor\":(\\d+)").Groups[1].Value);
 	}
@@ -48,14 +43,14 @@ public class EnemyTests {
 	// then, at the next start, a steered run from the shop. Unsteered, the first run falls short.
 	[Fact]
 	public void aSteeredClimbFreesFloorsAndTheUpgradesItsGoldBuysLetTheNextRunFreeFurtherOnes() {
-		string debrief = string.Concat(Enumerable.Repeat("tap bt_goOnPrincess; wait 30; ", 6)) + "tap bt_goOnMissions; wait 300; ";
+		string debrief = string.Concat(Enumerable.Repeat("tap bt_goOnPrincess; wait 30; ", 10)) + "tap bt_goOnMissions; wait 300; ";
 		HostRun host = new HostRun(), still = new HostRun();
-		host.run(strongRun + steered(8000) + debrief + "tap bt_shopDebrief; wait 60; tap bt_shopDebrief; wait 60; tap armor; tap armor; tap sword; tap sword; tap boots; tap boots; " +
+		host.run(strongRun + HostRun.steered(8000) + debrief + "tap bt_shopDebrief; wait 60; tap bt_shopDebrief; wait 60; tap armor; tap armor; tap sword; tap sword; tap boots; tap boots; " +
 			"tap bt_accessories; wait 30; tap rocket; tap rocket; tap bonus; tap extraction; tap extraction; tap oil; tap oil; tap luck; wait 5");
 		int first = lastFloor(host);
 		Assert.InRange(first, 1, 3);
 		Assert.Contains("\"sword\":2,\"boots\":2,\"rocket\":2", host.saved);
-		host.run("tilt 0 0.2 -1; wait 30; tap bt_exitTitle; wait 100; tap bt_beginStartGame; wait 60; tap bt_gotoGameplay; wait 100; touch; " + steered(10000) + debrief);
+		host.run("tilt 0 0.2 -1; wait 30; tap bt_exitTitle; wait 100; tap bt_beginStartGame; wait 60; tap bt_gotoGameplay; wait 100; touch; " + HostRun.steered(10000) + "tap bt_closeMeGameplayRoof; wait 60; " + debrief + "tap bt_restartDebrief; wait 5");
 		Assert.True(lastFloor(host) > first);
 		still.run(strongRun + "wait 6000; " + debrief);
 		Assert.InRange(lastFloor(still), 0, 1);
@@ -68,7 +63,7 @@ public class EnemyTests {
 		host.run(HostRun.toMenu + "tap SettingsButtonSurMainScreen; tap bt_closeSoundControls; wait 5");
 		File.WriteAllText(Path.Combine(host.folder, "PlayerPrefs.txt"), Regex.Replace(host.saved, "\"_golds\":\\d+", "\"_golds\":200000"));
 		string buy = string.Concat("armor sword boots bt_accessories rocket bonus extraction oil luck".Split(' ').SelectMany(i => Enumerable.Repeat("tap " + i + "; wait 30; ", 6)));
-		string output = host.run("tilt 0 0.2 -1; wait 30; tap bt_exitTitle; wait 100; tap bt_beginStartGame; wait 60; " + buy + "tap bt_gotoGameplay; wait 100; touch; wait 100; tap bt_closeMeGameplay; " + steered(9000) + "show");
+		string output = host.run("tilt 0 0.2 -1; wait 30; tap bt_exitTitle; wait 100; tap bt_beginStartGame; wait 60; " + buy + "tap bt_gotoGameplay; wait 100; touch; wait 100; tap bt_closeMeGameplay; " + HostRun.steered(9000) + "show");
 		Assert.Contains("\"armor\":6,\"sword\":6,\"boots\":6,\"rocket\":6,\"bonus\":6,\"extraction\":6,\"oil\":6,\"luck\":6", host.saved);
 		Assert.Matches("pages: .*pop_roof", output);
 	}

@@ -10,6 +10,11 @@ public class HostRun {
 	// The first start's run, thrown hard (the meter near its top), its tutorial closed.
 	public const string strongRun = "wait 30; tap bt_exitTitle; wait 290; touch; wait 100; tap bt_closeMeGameplay; ";
 
+	// Tilting sweeps the character across the tower, into the enemies and away from the shots.
+	public static string steered(int frames) {
+		return string.Concat(System.Linq.Enumerable.Repeat("tilt 0.4 0.2 -1; wait 40; tilt -0.4 0.2 -1; wait 40; ", frames / 80));
+	}
+
 	public string saved {
 		get { return File.ReadAllText(Path.Combine(folder, "PlayerPrefs.txt")); }
 	}

@@ -54,13 +54,14 @@ public class MissionRuleTests {
 		Assert.True(m.finished);
 	}
 
-	// Three strikes within a second of each other, then one after the run's first dash, then a bomb's kill;
-	// then the speed goes over the meter's top twice.
+	// Three strikes within a second of each other (bonus level 1), then one after the run's first dash, then
+	// a bomb's kill; then the speed goes over the meter's top twice.
 	[Fact]
 	public void quickStrikesMakeACombosBonusAndCountWithoutADashUntilOneABombCountsApartAndTheMetersTopIsTheCeiling() {
 		GameHelper helper = (GameHelper)RuntimeHelpers.GetUninitializedObject(typeof(GameHelper));
 		helper.speedMeter = (SpeedMeter)RuntimeHelpers.GetUninitializedObject(typeof(SpeedMeter));
 		helper.speedMeter.maxSpeed = 750;
+		GameMaster.mainStats = new MainCharStatsVO { bonus = 1 };
 		MissionVO[] m = new[] { "noDashKill", "combo", "speedBonusGenerated", "bombKill2", "ceiling" }.Select(t => new MissionVO("r4" + t, t, 0, "r4" + t, 99, 0)).ToArray();
 		MissionMaster.getNewMissions(false);
 		for (int i = 0; i < 3; i++) helper.onKill("swordKill");
@@ -68,8 +69,8 @@ public class MissionRuleTests {
 		helper.dashed = true;
 		helper.onKill("swordKill");
 		helper.onKill("bombKill");
-		Assert.Equal(6, helper.globalSpeed);
+		Assert.Equal(9, helper.globalSpeed);
 		foreach (float speed in new float[] { 750, 800, 700, 760 }) helper.globalSpeed = speed;
-		Assert.Equal(new[] { 3, 1, 6, 1, 2 }, m.Select(v => v.advancement));
+		Assert.Equal(new[] { 3, 1, 9, 1, 2 }, m.Select(v => v.advancement));
 	}
 }

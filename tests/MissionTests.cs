@@ -8,8 +8,9 @@ public class MissionTests {
 	static readonly string[] all = "monsters 012345,distance 012345,speed 2345,potion 12345,horn 2,hornCritter 34,hornRibble 4,hornTryoshka 4,item 12345,launch 012345,gold 012345,noFallDistance 12345,speedBonus 02345,bomb 12345,goodie 2345,ceiling 345,survival 12345"
 		.Split(',').SelectMany(g => g.Split(' ')[1].Select(l => "m_" + g.Split(' ')[0] + "_" + l)).ToArray();
 
-	// A strong first run finishes m_survival_1 (1500 frames of play) and m_distance_0 (500 m) and dies
-	// within 4500 frames; its debrief opens on the new floor's screen, then lists the missions.
+	// A strong first run finishes m_survival_1 (1500 frames of play), m_speedBonus_0 (3 combos) and
+	// m_distance_0 (500 m) and dies within 4700 frames; its debrief opens on the new floor's screen, then
+	// lists the missions.
 	const string debrief = "wait 4800; tap bt_goOnPrincess; wait 5; ";
 	const string toShop = debrief + "tap bt_goOnMissions; wait 5; tap bt_shopDebrief; wait 5; show; tap bt_shopDebrief; wait 60; ";
 
@@ -57,10 +58,10 @@ public class MissionTests {
 	public void theDebriefShowsTheFinishedMissionsThenGivesTheirRewardAndTheNextOnes() {
 		string[] shows = HostRun.once(HostRun.strongRun + debrief + "show; tap bt_goOnMissions; wait 5; show; tap bt_shopDebrief; wait 5; show; tap bt_shopDebrief; wait 60; tap bt_showQuests; wait 30; show").Split("pages: ");
 		Assert.StartsWith("sc_debrief_missions", shows[1]);
-		Assert.Contains("text debriefRow: m_distance_0 500/500\ntext debriefGaugeText: 2/40\ntext debriefRow1: m_survival_1 1500/1500", shows[1]);
+		Assert.Contains("text debriefRow: m_distance_0 500/500\ntext debriefGaugeText: 3/40\ntext debriefRow1: m_speedBonus_0 3/3\ntext debriefRow2: m_survival_1 1500/1500", shows[1]);
 		Assert.StartsWith("sc_debrief,", shows[2]);
 		int run = int.Parse(Regex.Match(shows[3], @"distInput: (\d+) m").Groups[1].Value);
-		Assert.Contains("text text: @ " + FPI.spacify(run + 250 + 750), shows[4]);
+		Assert.Contains("text text: @ " + FPI.spacify(run + 250 + 250 + 750), shows[4]);
 		Assert.Contains("m_survival_2 0/10", shows[4]);
 		Assert.Contains("m_distance_1 0/1000", shows[4]);
 	}
@@ -95,11 +96,11 @@ public class MissionTests {
 		HostRun host = new HostRun();
 		const string toQuests = "tap bt_goOnPrincess; wait 30; tap bt_goOnPrincess; wait 30; tap bt_goOnPrincess; wait 30; show; tap bt_goOnMissions; wait 5; tap bt_shopDebrief; wait 5; tap bt_shopDebrief; wait 60; tap bt_showQuests; wait 30; show; ";
 		const string fromShop = "tilt 0 0.2 -1; wait 30; tap bt_exitTitle; wait 100; tap bt_beginStartGame; wait 60; ";
-		string first = host.run("tilt 0 0.2 -1; wait 30; tap bt_exitTitle; wait 291; touch; wait 70; tap bt_closeMeGameplay; tilt 0.5 0.2 -0.8; wait 8000; " + toQuests);
+		string first = host.run("tilt 0 0.2 -1; wait 30; tap bt_exitTitle; wait 291; touch; wait 100; tap bt_closeMeGameplay; " + HostRun.steered(8000) + toQuests);
 		Assert.Contains("m_launch_0 1/1", first);
 		Assert.Contains("m_speedBonus_0 3/3", first);
-		Assert.Contains("m_survival_2 0/10", host.run(fromShop + "tap bt_gotoGameplay; wait 225; touch; tilt 0.5 0.2 -0.8; wait 60; touch; wait 8000; " + toQuests));
-		string third = host.run(fromShop + "tap bt_potions; wait 30; tap potion; wait 5; tap bt_gotoGameplay; wait 225; touch; " + string.Concat(Enumerable.Repeat("tilt 0.3 0.2 -0.8; wait 300; tilt -0.3 0.2 -0.8; wait 300; ", 14)) + toQuests + "tap bt_showAchievements; wait 30; show");
+		Assert.Contains("m_survival_2 0/10", host.run(fromShop + "tap bt_gotoGameplay; wait 100; touch; wait 60; touch; " + HostRun.steered(8000) + toQuests));
+		string third = host.run(fromShop + "tap bt_potions; wait 30; tap potion; wait 5; tap bt_gotoGameplay; wait 100; touch; " + HostRun.steered(9000) + toQuests + "tap bt_showAchievements; wait 30; show");
 		Assert.Contains("m_survival_2 10/10", third);
 		Assert.Contains("m_potion_1 1/5", third);
 		Assert.Contains("achievement_desc_04 1/55", third);

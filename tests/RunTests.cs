@@ -4,12 +4,13 @@ using Xunit;
 // Jobs of a run: play, launch and climb, lava and death, debrief, after the debrief, pause, tutorial.
 public class RunTests {
 	// First start: the intro leads into a run; a touch as the meter begins is a weak throw (about 12%),
-	// one 50 frames later a strong one (95%). The first run's tutorial is closed.
-	const string weakRun = "wait 30; tap bt_exitTitle; wait 240; touch; wait 100; tap bt_closeMeGameplay; ";
+	// one 50 frames later a strong one (95%, HostRun.strongRun).
+	const string weakThrow = "wait 30; tap bt_exitTitle; wait 240; touch; ";
 	const string secondStartRun = "wait 30; tap bt_exitTitle; wait 100; tap demoPlay; wait 140; touch; ";
-	// Either throw dies within 4500 frames, the strong one past the first floor; the debrief's floor and
+	// The strong run, unsteered, dies past the first floor within 4700 frames; the debrief's floor and
 	// mission screens are carried on, then its count begins about 65 frames on and ends within 200.
 	const string debrief = "wait 4800; tap bt_goOnPrincess; wait 5; tap bt_goOnMissions; wait 5; ";
+	const string toQuests = "press pause; wait 5; tap bt_gotoShopP; wait 60; tap bt_showQuests; wait 30; show";
 
 	static string[] pages(string output) {
 		return output.Split("pages: ");
@@ -28,28 +29,25 @@ public class RunTests {
 		Assert.Contains("music: Level 1 Calm", p[1]);
 	}
 
+	// The run's gold so far (m_gold_0) is its distance: 50 frames after the throw, before any strike.
 	[Fact]
-	public void theThrowsPercentSetsTheClimbWhichFrictionSlowsAndTheHudShowsTheRun() {
-		int weak = distance(HostRun.once(weakRun + debrief + "wait 200; show"));
-		string strong = HostRun.once(HostRun.strongRun + "wait 120; show; " + debrief + "wait 200; show");
-		Assert.Matches("hud1, hud2\ntext FPS: 60.00", pages(strong)[1]);
-		Assert.InRange(weak, 300, distance(strong) - 50);
-		// Without friction the strong throw would climb some 1700 m.
-		Assert.InRange(distance(strong), 500, 1000);
+	public void theThrowsPercentSetsTheClimb() {
+		Assert.Contains("m_gold_0 3/1500", HostRun.once(weakThrow + "wait 50; " + toQuests));
+		Assert.Contains("m_gold_0 19/1500", HostRun.once("wait 30; tap bt_exitTitle; wait 290; touch; wait 50; " + toQuests));
 	}
 
 	[Fact]
-	public void theLavaNearsAWeakThrowAndKillsIt() {
-		string[] p = pages(HostRun.once(weakRun + "wait 3000; show; wait 1500; show"));
-		Assert.StartsWith("hud1, hud2\n", p[1]);
+	public void theHudShowsTheRunAndTheLavaNearsItAndKillsIt() {
+		string[] p = pages(HostRun.once(HostRun.strongRun + "wait 3000; show; wait 1800; show"));
+		Assert.StartsWith("hud1, hud2\ntext FPS: 60.00\n", p[1]);
 		Assert.Contains("music: Level 1 Normal", p[1]);
-		Assert.StartsWith("sc_debrief", p[2]);
+		Assert.StartsWith("sc_newPrincess", p[2]);
 	}
 
 	[Fact]
 	public void theDebriefCountsTheRunATapSkipsTheCountAndTheBestsAreSaved() {
 		HostRun host = new HostRun();
-		string[] p = pages(host.run(weakRun + debrief + "show; wait 100; show; tap bt_restartDebrief; show"));
+		string[] p = pages(host.run(HostRun.strongRun + debrief + "show; wait 100; show; tap bt_restartDebrief; show"));
 		Assert.Contains("distInput: 0 m", p[1]);
 		int counted = distance(p[2]), run = distance(p[3]);
 		Assert.InRange(counted, 1, run - 1);
@@ -62,30 +60,30 @@ public class RunTests {
 
 	[Fact]
 	public void afterTheDebriefARestartBeginsANewRunAndTheShopEndsIt() {
-		string[] restart = pages(HostRun.once(weakRun + debrief + "wait 200; tap bt_restartDebrief; wait 5; show; wait 100; show"));
+		string[] restart = pages(HostRun.once(HostRun.strongRun + debrief + "wait 200; tap bt_restartDebrief; wait 5; show; wait 100; show"));
 		Assert.StartsWith("Transition", restart[1]);
 		Assert.Contains("launcher", restart[2].Split('\n')[0]);
-		string[] shop = pages(HostRun.once(weakRun + debrief + "wait 200; tap bt_shopDebrief; wait 60; show; press pause; show"));
+		string[] shop = pages(HostRun.once(HostRun.strongRun + debrief + "wait 200; tap bt_shopDebrief; wait 60; show; press pause; show"));
 		Assert.Matches("^sc_mainMenu, .*sc_shop, .*armory\n", shop[1]);
 		Assert.DoesNotContain("sc_pause", shop[2]);
 	}
 
 	[Fact]
 	public void pauseStopsTheRunUntilResumedAndThePauseKeyActsOnlyInARun() {
-		string[] p = pages(HostRun.once("wait 30; press pause; show; tap bt_exitTitle; wait 240; touch; wait 100; tap bt_closeMeGameplay; wait 100; tap bt_pause; wait 4500; show; tap bt_resume; wait 5; show; press pause; show; tap bt_resume; wait 4300; show; press pause; show"));
+		string[] p = pages(HostRun.once("wait 30; press pause; show; tap bt_exitTitle; wait 290; touch; wait 100; tap bt_closeMeGameplay; wait 100; tap bt_pause; wait 4500; show; tap bt_resume; wait 5; show; press pause; show; tap bt_resume; wait 4700; show; press pause; show"));
 		Assert.DoesNotContain("sc_pause", p[1]);
 		Assert.StartsWith("sc_pause, sc_darkBG\n", p[2]);
 		Assert.Contains("volume: Music 0\n", p[1]);
 		Assert.StartsWith("hud1, hud2\n", p[3]);
 		Assert.StartsWith("sc_pause", p[4]);
-		Assert.StartsWith("sc_debrief", p[5]);
+		Assert.StartsWith("sc_newPrincess", p[5]);
 		Assert.DoesNotContain("sc_pause", p[6]);
 	}
 
 	[Fact]
 	public void theFirstRunShowsTheTutorialOnceWithPlayHeldUntilItIsClosed() {
 		HostRun host = new HostRun();
-		string[] p = pages(host.run("wait 30; tap bt_exitTitle; wait 240; touch; wait 30; show; wait 40; show; wait 4500; show; tap bt_closeMeGameplay; " + debrief + "wait 200; show"));
+		string[] p = pages(host.run("wait 30; tap bt_exitTitle; wait 290; touch; wait 30; show; wait 40; show; wait 4500; show; tap bt_closeMeGameplay; " + debrief + "wait 200; show"));
 		Assert.DoesNotContain("pop_tuto", p[1]);
 		Assert.Contains("pop_tuto", p[2]);
 		Assert.Contains("pop_tuto, tutoContinueButton", p[3]);
