@@ -18,8 +18,9 @@ public class BasicProjectile : MonoBehaviour {
 
 	void update() {
 		Vector3 p = transform.position + velocity;
+		float y = GameMaster.cam.WorldToScreenPoint(p).y;
 		transform.position = p;
-		if (p.x < minX || p.x > maxX || GameMaster.cam.WorldToScreenPoint(p).y < -200 || GameMaster.cam.WorldToScreenPoint(p).y > GameMaster.cam.pixelHeight + 200) {
+		if (p.x < minX || p.x > maxX || y < -200 || y > GameMaster.cam.pixelHeight + 200) {
 			GetComponent<Pooled>().pool();
 		}
 	}

@@ -2,7 +2,8 @@ using UnityEngine;
 
 /// <summary>
 /// Rises from the launch at GameHelper.lavaSpeed while the character climbs at globalSpeed; gap is
-/// their distance apart, in units of distance (65 world units each). It kills when the gap closes.
+/// their distance apart, in units of distance (65 world units each). It kills when the gap closes,
+/// unless a spare heart puts it back to its start.
 /// </summary>
 public class Lava : MonoBehaviour {
 	public static float addedDisplaySpeed;
