@@ -4,12 +4,14 @@ using UnityEngine;
 /// <summary>
 /// Normal campaign: ten cages, the locked metal cage, then the boss right behind it (no floor 11 can
 /// be saved). doors ends with the boss height so that doors[lastFloor] exists for every floor
-/// reached. A single step of waves; the boss event selects it again.
+/// reached. A door fires 1.1 times the speed ahead, so each gap (500, then 300 more a floor) stays
+/// wider than that at the speeds a climb reaches, and each cage is passed before the next is placed.
+/// A single step of waves; the boss event selects it again.
 /// </summary>
 public class Level1:BasicLevel {
 	protected override void setTimeline() {
-		int[] heights = new int[]{500,1100,1800,2600,3500,4500,5600,6800,8100,9500,11000};
-		int bossHeight = 11020;
+		int[] heights = new int[]{500,1300,2400,3800,5500,7500,9800,12400,15300,18500,22000};
+		int bossHeight = 22020;
 		doors = new float[heights.Length + 1];
 		events = new List<LevelEvent>();
 		for (int i = 0; i < heights.Length; i++) {

@@ -63,8 +63,8 @@ public class FloorTests {
 		climb(100, () => doors == 1);
 		Assert.Equal(new[] { "enterFloorCutscene", "exitFloorSimple", "exitFloorCutscene" }, heard);
 		Assert.Equal(0.001f * 1.07f, (float)helper.friction, 6);
-		Assert.Equal(1100, helper.nextDoorHeight);
-		Assert.Equal(1100, helper.distMeter.shownDistance);
+		Assert.Equal(1300, helper.nextDoorHeight);
+		Assert.Equal(1300, helper.distMeter.shownDistance);
 		game.get("MainChar", "instance").die();
 		climb(0, () => shown("sc_newPrincess"));
 		debrief();
@@ -80,7 +80,7 @@ public class FloorTests {
 	public void theLockedLastCageEndsTheRunAtTheRoofTheFirstTimeThenStraightAtTheDebrief() {
 		start(s => s.lastFloor = 10);
 		launch();
-		climb(600, () => shown("pop_roof"));
+		climb(2500, () => shown("pop_roof"));
 		Assert.Equal(10, doors);
 		Assert.Equal(21, heard.Count);
 		Assert.Equal("enterFloorCutscene", heard[20]);
