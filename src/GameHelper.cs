@@ -280,8 +280,9 @@ public class GameHelper {
 	/// <summary>
 	/// A kill by a bomb counts for that bomb's tally (bombKill2). A strike counts as a kill without a dash until the
 	/// run's first dash; one within a second of the last (comboBoostProgress) carries the combo on: its second strike
-	/// makes a combo, and each strike after the first speeds the climb by 2 more, and 1 more a bonus level (2, 4,
-	/// 6... without it), every unit of that bonus a speedBonusGenerated.
+	/// makes a combo, and each strike after the first speeds the climb by 2, and 1 more a bonus level, every unit of
+	/// that bonus a speedBonusGenerated. The bonus does not grow with the combo, so a long one (a horn's wave) keeps
+	/// the climb within the story's door spacing.
 	/// </summary>
 	public void onKill(string trigger) {
 		if (trigger == "bombKill") {
@@ -295,7 +296,7 @@ public class GameHelper {
 			if (combo == 2) {
 				MissionMaster.trigger("combo");
 			}
-			int bonus = (2 + GameMaster.mainStats.bonus) * (combo - 1);
+			int bonus = combo > 1 ? 2 + GameMaster.mainStats.bonus : 0;
 			globalSpeed += bonus;
 			for (int i = 0; i < bonus; i++) {
 				MissionMaster.trigger("speedBonusGenerated");

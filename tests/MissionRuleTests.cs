@@ -69,8 +69,8 @@ public class MissionRuleTests {
 		helper.dashed = true;
 		helper.onKill("swordKill");
 		helper.onKill("bombKill");
-		Assert.Equal(9, helper.globalSpeed);
+		Assert.Equal(6, helper.globalSpeed);
 		foreach (float speed in new float[] { 750, 800, 700, 760 }) helper.globalSpeed = speed;
-		Assert.Equal(new[] { 3, 1, 9, 1, 2 }, m.Select(v => v.advancement));
+		Assert.Equal(new[] { 3, 1, 6, 1, 2 }, m.Select(v => v.advancement));
 	}
 }
