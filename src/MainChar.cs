@@ -63,11 +63,11 @@ public class MainChar : MonoBehaviour, ICollidable {
 	}
 
 	/// <summary>
-	/// The potion power: no friction and flashing colours for 5 s plus 1 s a potion level, fading
+	/// The potion power: no friction and flashing colours for 10 s plus 1 s a potion level, fading
 	/// over its last 1.5 s; strikes burst power sparkles meanwhile.
 	/// </summary>
 	public void startPotion() {
-		int frames = 300 + 60 * myStats.potion;
+		int frames = 600 + 60 * myStats.potion;
 		SuperPowerScript power = GetComponent<SuperPowerScript>();
 		GameMaster.helper.enterPower();
 		explosiveStrikes = true;

@@ -62,7 +62,7 @@ public class EnemyRuleTests {
 	}
 
 	[Fact]
-	public void thePotionPowerLastsFiveSecondsAndOneALevelWithoutFrictionAndAPausePutsItsEndOff() {
+	public void thePotionPowerLastsTenSecondsAndOneALevelWithoutFrictionAndAPausePutsItsEndOff() {
 		toLauncher();
 		game.get("Master", "stats").mainStats.potion = 1;
 		game.type("GameHelper").GetField("spawnAPotion").SetValue(null, true);
@@ -76,7 +76,7 @@ public class EnemyRuleTests {
 		game.press("pause");
 		game.wait(600);
 		game.tap("bt_resume");
-		game.wait(350);
+		game.wait(650);
 		Assert.True(helper.inPower);
 		game.wait(10);
 		Assert.False(helper.inPower || hero.explosiveStrikes);
