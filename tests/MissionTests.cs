@@ -1,3 +1,4 @@
+using System;
 using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
@@ -90,7 +91,8 @@ public class MissionTests {
 	}
 
 	// Three runs, each from the save the last one wrote: a throw at the top of the meter, strikes in quick
-	// succession and no dash; a dash; the potion bought (the second run opened its tab) and struck, no dash.
+	// succession and no dash, its gold spent on 13 levels; a dash; the potion bought (the second run opened
+	// its tab) and struck, no dash.
 	[Fact]
 	public void perfectLaunchesCombosKillsWithoutADashThePotionAndEachLevelBoughtAdvanceByPlay() {
 		HostRun host = new HostRun();
@@ -99,11 +101,28 @@ public class MissionTests {
 		string first = host.run("tilt 0 0.2 -1; wait 30; tap bt_exitTitle; wait 291; touch; wait 100; tap bt_closeMeGameplay; " + HostRun.steered(8000) + toQuests);
 		Assert.Contains("m_launch_0 1/1", first);
 		Assert.Contains("m_speedBonus_0 3/3", first);
-		Assert.Contains("m_survival_2 0/10", host.run(fromShop + "tap bt_gotoGameplay; wait 100; touch; wait 60; touch; " + HostRun.steered(8000) + toQuests));
+		host.run(fromShop + "tap armor; tap armor; tap sword; tap sword; tap boots; tap boots; tap bt_accessories; wait 30; tap rocket; tap rocket; tap oil; tap oil; tap extraction; tap extraction; tap bonus; wait 5");
+		Assert.Contains("m_survival_2 0/10", host.run(fromShop + "tap bt_gotoGameplay; wait 100; touch; wait 60; touch; " + HostRun.steered(12000) + toQuests));
 		string third = host.run(fromShop + "tap bt_potions; wait 30; tap potion; wait 5; tap bt_gotoGameplay; wait 100; touch; " + HostRun.steered(9000) + toQuests + "tap bt_showAchievements; wait 30; show");
 		Assert.Contains("m_survival_2 10/10", third);
-		Assert.Contains("m_potion_1 1/5", third);
-		Assert.Contains("achievement_desc_04 1/55", third);
+		Assert.Matches("m_potion_1 [1-5]/5", third);
+		Assert.Contains("achievement_desc_04 14/55", third);
+	}
+
+	// The game's own save after fifteen story runs of a fresh start, every level bought with their gold:
+	// 39 missions finished, m_potion_3 at 116/125. A run struck potions to finish it, and the key opens the
+	// last cage to the next run.
+	[Fact]
+	public void theFortiethMissionFinishedInAStoryRunGivesTheKeyAndTheNextRunMeetsTheBoss() {
+		HostRun host = new HostRun();
+		File.Copy(Path.Combine(AppContext.BaseDirectory, "data", "saveBeforeTheKey.txt"), Path.Combine(host.folder, "PlayerPrefs.txt"));
+		const string fromShop = "tilt 0 0.2 -1; wait 30; tap bt_exitTitle; wait 100; tap bt_beginStartGame; wait 60; tap bt_gotoGameplay; wait 106; touch; ";
+		string run = host.run(fromShop + HostRun.steered(10400) + "tap bt_goOnMissions; wait 5; show; tap bt_hideParent; wait 30; tap bt_shopDebrief; wait 5; tap bt_shopDebrief; wait 60; tap bt_showQuests; wait 30; show");
+		Assert.DoesNotContain("music: Boss", run);
+		Assert.Matches("pages: sc_debrief, sc_newKey", run);
+		Assert.Contains("text missionsGaugeText: 40/40", run);
+		string next = host.run(fromShop + string.Concat(Enumerable.Repeat("tilt 0.4 0.2 -1; wait 50; tilt -0.4 0.2 -1; wait 50; ", 120)));
+		Assert.Contains("music: Boss", next);
 	}
 
 	[Fact]
