@@ -83,6 +83,30 @@ public class EnemyRuleTests {
 		Assert.Equal(0.001f, (float)helper.friction);
 	}
 
+	// Struck, the Tryoshka comes apart into 2, 4 and 8 smaller kings that fall back in where each was struck,
+	// so a character holding still strikes all 15, and the wave ends with the last.
+	[Fact]
+	public void theTryoshkasPiecesFallBackInToACharacterHoldingStillFifteenKillsInAll() {
+		tilt(0, 0.2f, -1);
+		toLauncher();
+		game.call("UnityEngine.Input", "setTouch", Activator.CreateInstance(game.type("UnityEngine.Vector2"), 512f, 384f));
+		game.wait(70);
+		game.tap("bt_closeMeGameplay");
+		bool finished = false;
+		game.get("GameMaster", "caller").Listen("spawnSpecialFinish", (Action)(() => finished = true));
+		helper.spawnSpecialWave(1);
+		game.wait(40);
+		foreach (dynamic g in game.call("UnityEngine.PlayerLoop", "Objects")) {
+			if (g.name == "king_Tryoshka1(Clone)") g.transform.position = hero.transform.position;
+		}
+		for (int i = 0; i < 60 && !finished; i++) {
+			helper.globalSpeed = 100f;
+			game.wait(10);
+		}
+		Assert.True(finished);
+		Assert.Equal(15, game.get("SpecialEnemy", "numSpecialKilled"));
+	}
+
 	[Fact]
 	public void theCharacterSteersWithinThePlayAreaAndAKingsWaveEndsWhenItsLastKingIsGone() {
 		tilt(0, 0.2f, -1);
