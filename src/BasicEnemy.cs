@@ -4,7 +4,7 @@ using UnityEngine;
 /// A spawned enemy: moves across the view by its speed under gravity and goes back to the pool once
 /// off screen. It carries the bonus that was due when it spawned, given by the kill. A spiked one
 /// hurts the character it meets and only a bomb kills it; a shooter fires its projectile
-/// (enemies/particles/NAME) at the character every 90 frames.
+/// (enemies/particles/NAME) at the character every 150 frames.
 /// </summary>
 public class BasicEnemy : MonoBehaviour, IPoolable, ICollidable {
 	public static float centerMinX;
