@@ -94,7 +94,8 @@ public class MainChar : MonoBehaviour, ICollidable {
 
 	/// <summary>
 	/// A spare heart (the floors' reward) saves the character once from the lava, which throws him
-	/// up 50 faster than it rises; the last one is the life.
+	/// up 50 faster than it rises; the last one is the life. Caught by the lava, he fell: the height
+	/// without a fall counts again from here (fellDown).
 	/// </summary>
 	public bool spareHeart() {
 		if (heartsLeft <= 1) {
@@ -102,6 +103,8 @@ public class MainChar : MonoBehaviour, ICollidable {
 		}
 		heartsLeft--;
 		GameMaster.helper.globalSpeed = GameMaster.helper.lavaSpeed + 50;
+		GameMaster.helper.currentDistWhereIFell = GameMaster.helper.currentDist;
+		MissionMaster.reset("fellDown");
 		return true;
 	}
 

@@ -156,8 +156,8 @@ public class EnemyRuleTests {
 		Assert.True(pooled(shot));
 	}
 
-	// The lava's first touch takes the spare heart of floor 8; after death no rocket carries and no
-	// cage counts a floor.
+	// The lava's first touch takes the spare heart of floor 8, a fall: the height without a fall counts
+	// again from there. After death no rocket carries and no cage counts a floor.
 	[Fact]
 	public void theLavaTakesTheSpareHeartFirstAndADeadCharacterIsNeitherCarriedNorCredited() {
 		game.get("Master", "stats").mainStats.hearts = 2;
@@ -165,8 +165,17 @@ public class EnemyRuleTests {
 		toLauncher();
 		game.call("UnityEngine.Input", "setTouch", Activator.CreateInstance(game.type("UnityEngine.Vector2"), 512f, 384f));
 		game.wait(2);
+		helper.currentDist = 400f;
+		helper.globalSpeed = 0f;
+		game.wait(1);
+		dynamic noFall = game.call("MissionMaster", "getMissionByGroup", "noFallDistance");
+		Assert.Equal(400, noFall.advancement);
 		float spared = 0;
 		for (int i = 0; i < 600 && !hero.isDead; i++) {
+			if (spared == 0 && helper.globalSpeed > 0) {
+				Assert.Equal((float)helper.currentDist, (float)helper.currentDistWhereIFell);
+				Assert.InRange((int)noFall.advancement, 0, 1);
+			}
 			spared = Math.Max(spared, (float)helper.globalSpeed);
 			helper.globalSpeed = 0f;
 			game.wait(1);
