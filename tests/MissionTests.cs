@@ -125,6 +125,16 @@ public class MissionTests {
 		Assert.Contains("music: Boss", next);
 	}
 
+	// The game's own save after the story (the boss beaten in the run after the key): an infinite run held
+	// still strikes a horn's Tryoshka and each of its pieces as they fall back in, 15 kills in one wave.
+	[Fact]
+	public void aCharacterHoldingStillStrikesTheTryoshkaAndItsFifteenPiecesInOneWave() {
+		HostRun host = new HostRun();
+		File.Copy(Path.Combine(AppContext.BaseDirectory, "data", "saveAfterTheStory.txt"), Path.Combine(host.folder, "PlayerPrefs.txt"));
+		string run = host.run("tilt 0 0.2 -1; wait 30; tap bt_exitTitle; wait 100; tap bt_infinite; wait 190; touch; wait 200; tilt -0.02 0.2 -1; wait 12; tilt 0 0.2 -1; wait 12000; show");
+		Assert.Contains("text debriefRow: m_hornTryoshka_4 15/15", run);
+	}
+
 	[Fact]
 	public void aThrowShortOfTheTopBreaksAStreakOfPerfectLaunches() {
 		Assert.Contains("m_launch_2 0/2", saved("m:m_launch_0\t1;1\nm:m_launch_1\t2;1\nm:m_launch_2\t1;0\n").run(HostRun.strongRun + toShop + "tap bt_showQuests; wait 30; show"));
