@@ -135,6 +135,17 @@ public class MissionTests {
 		Assert.Contains("text debriefRow: m_hornTryoshka_4 15/15", run);
 	}
 
+	// From the same save, held still a little more to the left: a bomb struck in a horn's critter wave, whose
+	// blast meets the critters that come up through it during its second, makes BOMBALICIOUS.
+	[Fact]
+	public void aBombStruckInTheCrittersWaveKillsFifteenInOneBlast() {
+		HostRun host = new HostRun();
+		File.Copy(Path.Combine(AppContext.BaseDirectory, "data", "saveAfterTheStory.txt"), Path.Combine(host.folder, "PlayerPrefs.txt"));
+		string run = host.run("tilt 0 0.2 -1; wait 30; tap bt_exitTitle; wait 100; tap bt_infinite; wait 190; touch; wait 200; tilt -0.02 0.2 -1; wait 86; tilt 0 0.2 -1; wait 16000; " +
+			"tap bt_goOnMissions; wait 5; tap bt_shopDebrief; wait 5; tap bt_shopDebrief; wait 60; tap bt_showAchievements; wait 30; show");
+		Assert.Contains("text achievementRow1: achievement_desc_02 15/15", run);
+	}
+
 	[Fact]
 	public void aThrowShortOfTheTopBreaksAStreakOfPerfectLaunches() {
 		Assert.Contains("m_launch_2 0/2", saved("m:m_launch_0\t1;1\nm:m_launch_1\t2;1\nm:m_launch_2\t1;0\n").run(HostRun.strongRun + toShop + "tap bt_showQuests; wait 30; show"));
