@@ -16,6 +16,15 @@ public class EnemyRuleTests {
 		helper = game.get("GameMaster", "helper");
 	}
 
+	// Thrown with the device held level, the tutorial closed.
+	void launched() {
+		tilt(0, 0.2f, -1);
+		toLauncher();
+		game.call("UnityEngine.Input", "setTouch", Activator.CreateInstance(game.type("UnityEngine.Vector2"), 512f, 384f));
+		game.wait(70);
+		game.tap("bt_closeMeGameplay");
+	}
+
 	dynamic vec(float x, float y, float z = 0f) {
 		return Activator.CreateInstance(game.type("UnityEngine.Vector3"), x, y, z);
 	}
@@ -87,11 +96,7 @@ public class EnemyRuleTests {
 	// so a character holding still strikes all 15, and the wave ends with the last.
 	[Fact]
 	public void theTryoshkasPiecesFallBackInToACharacterHoldingStillFifteenKillsInAll() {
-		tilt(0, 0.2f, -1);
-		toLauncher();
-		game.call("UnityEngine.Input", "setTouch", Activator.CreateInstance(game.type("UnityEngine.Vector2"), 512f, 384f));
-		game.wait(70);
-		game.tap("bt_closeMeGameplay");
+		launched();
 		bool finished = false;
 		game.get("GameMaster", "caller").Listen("spawnSpecialFinish", (Action)(() => finished = true));
 		helper.spawnSpecialWave(1);
@@ -109,11 +114,7 @@ public class EnemyRuleTests {
 
 	[Fact]
 	public void theCharacterSteersWithinThePlayAreaAndAKingsWaveEndsWhenItsLastKingIsGone() {
-		tilt(0, 0.2f, -1);
-		toLauncher();
-		game.call("UnityEngine.Input", "setTouch", Activator.CreateInstance(game.type("UnityEngine.Vector2"), 512f, 384f));
-		game.wait(70);
-		game.tap("bt_closeMeGameplay");
+		launched();
 		tilt(0.5f, 0.2f, -0.8f);
 		game.wait(60);
 		Assert.Equal(1024f, (float)hero.transform.position.x);
