@@ -21,6 +21,11 @@ public class MissionTests {
 		return h;
 	}
 
+	// A save the game wrote, kept in tests/data.
+	static string data(string name) {
+		return File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "data", name + ".txt"));
+	}
+
 	static string finished(int n) {
 		return string.Concat(all.Take(n).Select(d => "m:" + d + "\t1;1\n"));
 	}
@@ -114,8 +119,7 @@ public class MissionTests {
 	// last cage to the next run.
 	[Fact]
 	public void theFortiethMissionFinishedInAStoryRunGivesTheKeyAndTheNextRunMeetsTheBoss() {
-		HostRun host = new HostRun();
-		File.Copy(Path.Combine(AppContext.BaseDirectory, "data", "saveBeforeTheKey.txt"), Path.Combine(host.folder, "PlayerPrefs.txt"));
+		HostRun host = saved(data("saveBeforeTheKey"));
 		const string fromShop = "tilt 0 0.2 -1; wait 30; tap bt_exitTitle; wait 100; tap bt_beginStartGame; wait 60; tap bt_gotoGameplay; wait 106; touch; ";
 		string run = host.run(fromShop + HostRun.steered(10400) + "tap bt_goOnMissions; wait 5; show; tap bt_hideParent; wait 30; tap bt_shopDebrief; wait 5; tap bt_shopDebrief; wait 60; tap bt_showQuests; wait 30; show");
 		Assert.DoesNotContain("music: Boss", run);
@@ -125,13 +129,15 @@ public class MissionTests {
 		Assert.Contains("music: Boss", next);
 	}
 
+	// An infinite run thrown, then held still once nudged left for some frames.
+	const string heldStill = "tilt 0 0.2 -1; wait 30; tap bt_exitTitle; wait 100; tap bt_infinite; wait 190; touch; wait 200; tilt -0.02 0.2 -1; wait ";
+
 	// The game's own save after the story (the boss beaten in the run after the key): an infinite run held
 	// still strikes a horn's Tryoshka and each of its pieces as they fall back in, 15 kills in one wave.
 	[Fact]
 	public void aCharacterHoldingStillStrikesTheTryoshkaAndItsFifteenPiecesInOneWave() {
-		HostRun host = new HostRun();
-		File.Copy(Path.Combine(AppContext.BaseDirectory, "data", "saveAfterTheStory.txt"), Path.Combine(host.folder, "PlayerPrefs.txt"));
-		string run = host.run("tilt 0 0.2 -1; wait 30; tap bt_exitTitle; wait 100; tap bt_infinite; wait 190; touch; wait 200; tilt -0.02 0.2 -1; wait 12; tilt 0 0.2 -1; wait 12000; show");
+		HostRun host = saved(data("saveAfterTheStory"));
+		string run = host.run(heldStill + "12; tilt 0 0.2 -1; wait 12000; show");
 		Assert.Contains("text debriefRow: m_hornTryoshka_4 15/15", run);
 	}
 
@@ -139,9 +145,8 @@ public class MissionTests {
 	// blast meets the critters that come up through it during its second, makes BOMBALICIOUS.
 	[Fact]
 	public void aBombStruckInTheCrittersWaveKillsFifteenInOneBlast() {
-		HostRun host = new HostRun();
-		File.Copy(Path.Combine(AppContext.BaseDirectory, "data", "saveAfterTheStory.txt"), Path.Combine(host.folder, "PlayerPrefs.txt"));
-		string run = host.run("tilt 0 0.2 -1; wait 30; tap bt_exitTitle; wait 100; tap bt_infinite; wait 190; touch; wait 200; tilt -0.02 0.2 -1; wait 86; tilt 0 0.2 -1; wait 16000; " +
+		HostRun host = saved(data("saveAfterTheStory"));
+		string run = host.run(heldStill + "86; tilt 0 0.2 -1; wait 16000; " +
 			"tap bt_goOnMissions; wait 5; tap bt_shopDebrief; wait 5; tap bt_shopDebrief; wait 60; tap bt_showAchievements; wait 30; show");
 		Assert.Contains("text achievementRow1: achievement_desc_02 15/15", run);
 	}
