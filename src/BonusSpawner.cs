@@ -2,7 +2,8 @@ using UnityEngine;
 
 /// <summary>
 /// Fires spawnBonus for each kind of bonus the stats hold: first after its delay, then every rate
-/// give or take randomness (a fraction of the rate), counting frames of play only while it may spawn.
+/// give or take randomness (a fraction of the rate), counting two a frame of play only while it may spawn
+/// (at luck 6 gold is due every 10 s, so an infinite run can bring the 35 items of m_item_5).
 /// </summary>
 public static class BonusSpawner {
 	public static Caller caller;
@@ -36,7 +37,7 @@ public static class BonusSpawner {
 			return;
 		}
 		for (int i = 0; i < waits.Length; i++) {
-			if (--waits[i] <= 0) {
+			if ((waits[i] -= 2) <= 0) {
 				BonusVO b = _spawnArray[i];
 				waits[i] = b.rate * (1 + b.randomness * (Random.value * 2 - 1));
 				caller.Call("spawnBonus", b.name);

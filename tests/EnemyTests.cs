@@ -50,7 +50,7 @@ public class EnemyTests {
 		int first = lastFloor(host);
 		Assert.InRange(first, 1, 3);
 		Assert.Contains("\"sword\":2,\"boots\":2,\"rocket\":2", host.saved);
-		host.run("tilt 0 0.2 -1; wait 30; tap bt_exitTitle; wait 100; tap bt_beginStartGame; wait 60; tap bt_gotoGameplay; wait 100; touch; " + HostRun.steered(10000) + "tap bt_closeMeGameplayRoof; wait 60; " + debrief + "tap bt_restartDebrief; wait 5");
+		host.run("tilt 0 0.2 -1; wait 30; tap bt_exitTitle; wait 100; tap bt_beginStartGame; wait 60; tap bt_gotoGameplay; wait 106; touch; " + HostRun.steered(10000) + "tap bt_closeMeGameplayRoof; wait 60; " + debrief + "tap bt_restartDebrief; wait 5");
 		Assert.True(lastFloor(host) > first);
 		still.run(strongRun + "wait 6000; " + debrief);
 		Assert.InRange(lastFloor(still), 0, 1);

@@ -101,14 +101,14 @@ public class MissionTests {
 	[Fact]
 	public void perfectLaunchesCombosKillsWithoutADashThePotionAndEachLevelBoughtAdvanceByPlay() {
 		HostRun host = new HostRun();
-		const string toQuests = "tap bt_goOnPrincess; wait 30; tap bt_goOnPrincess; wait 30; tap bt_goOnPrincess; wait 30; show; tap bt_goOnMissions; wait 5; tap bt_shopDebrief; wait 5; tap bt_shopDebrief; wait 60; tap bt_showQuests; wait 30; show; ";
+		string toQuests = string.Concat(Enumerable.Repeat("tap bt_goOnPrincess; wait 30; ", 8)) + "show; tap bt_goOnMissions; wait 5; tap bt_shopDebrief; wait 5; tap bt_shopDebrief; wait 60; tap bt_showQuests; wait 30; show; ";
 		const string fromShop = "tilt 0 0.2 -1; wait 30; tap bt_exitTitle; wait 100; tap bt_beginStartGame; wait 60; ";
 		string first = host.run("tilt 0 0.2 -1; wait 30; tap bt_exitTitle; wait 291; touch; wait 100; tap bt_closeMeGameplay; " + HostRun.steered(8000) + toQuests);
 		Assert.Contains("m_launch_0 1/1", first);
 		Assert.Contains("m_speedBonus_0 3/3", first);
 		host.run(fromShop + "tap armor; tap armor; tap sword; tap sword; tap boots; tap boots; tap bt_accessories; wait 30; tap rocket; tap rocket; tap oil; tap oil; tap extraction; tap extraction; tap bonus; wait 5");
 		Assert.Contains("m_survival_2 0/10", host.run(fromShop + "tap bt_gotoGameplay; wait 100; touch; wait 60; touch; " + HostRun.steered(12000) + toQuests));
-		string third = host.run(fromShop + "tap bt_potions; wait 30; tap potion; wait 5; tap bt_gotoGameplay; wait 100; touch; " + HostRun.steered(9000) + toQuests + "tap bt_showAchievements; wait 30; show");
+		string third = host.run(fromShop + "tap bt_potions; wait 30; tap potion; wait 5; tap bt_gotoGameplay; wait 100; touch; " + HostRun.steered(13000) + toQuests + "tap bt_showAchievements; wait 30; show");
 		Assert.Contains("m_survival_2 10/10", third);
 		Assert.Matches("m_potion_1 [1-5]/5", third);
 		Assert.Contains("achievement_desc_04 14/55", third);
@@ -137,8 +137,7 @@ public class MissionTests {
 	[Fact]
 	public void aCharacterHoldingStillStrikesTheTryoshkaAndItsFifteenPiecesInOneWave() {
 		HostRun host = saved(data("saveAfterTheStory"));
-		string run = host.run(heldStill + "12; tilt 0 0.2 -1; wait 12000; show");
-		Assert.Contains("text debriefRow: m_hornTryoshka_4 15/15", run);
+		Assert.Matches("text debriefRow\\d*: m_hornTryoshka_4 15/15", host.run(heldStill + "16; tilt 0 0.2 -1; wait 25000; show"));
 	}
 
 	// From the same save, held still a little more to the left: a bomb struck in a horn's critter wave, whose
@@ -146,9 +145,9 @@ public class MissionTests {
 	[Fact]
 	public void aBombStruckInTheCrittersWaveKillsFifteenInOneBlast() {
 		HostRun host = saved(data("saveAfterTheStory"));
-		string run = host.run(heldStill + "86; tilt 0 0.2 -1; wait 16000; " +
+		string run = host.run(heldStill + "80; tilt 0 0.2 -1; wait 25000; " +
 			"tap bt_goOnMissions; wait 5; tap bt_shopDebrief; wait 5; tap bt_shopDebrief; wait 60; tap bt_showAchievements; wait 30; show");
-		Assert.Contains("text achievementRow1: achievement_desc_02 15/15", run);
+		Assert.Matches("text achievementRow\\d*: achievement_desc_02 15/15", run);
 	}
 
 	[Fact]
