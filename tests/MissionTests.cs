@@ -150,6 +150,28 @@ public class MissionTests {
 		Assert.Matches("text achievementRow\\d*: achievement_desc_02 15/15", run);
 	}
 
+	// An infinite run from the title, swept left and right every P frames after a wait of W, and its debrief.
+	static string swept(int wait, int p) {
+		return "tilt 0 0.2 -1; wait 30; tap bt_exitTitle; wait 100; tap bt_infinite; wait 190; touch; wait " + wait + "; " +
+			string.Concat(Enumerable.Repeat("tilt 0.4 0.2 -1; wait " + p + "; tilt -0.4 0.2 -1; wait " + p + "; ", 12000 / p)) +
+			"show; tap bt_goOnMissions; wait 5; show; wait 100; tap bt_shopDebrief; wait 5; tap bt_shopDebrief; wait 60; ";
+	}
+
+	// The game's own save after twelve infinite runs from the story's end, all swept every 30 frames: four missions
+	// are left. Runs swept at other paces strike 75 without a hurt, then bring 35 items, then the Tryoshka's 15 pieces,
+	// and the seventieth mission opens the all-missions page, with CONQUEROR.
+	[Fact]
+	public void infiniteRunsFinishTheLastMissionsAndTheAllMissionsPageShows() {
+		HostRun host = saved(data("saveWithFourMissionsLeft"));
+		Assert.Matches("text debriefRow\\d*: m_monsters_5 75/75", host.run(swept(25, 22)));
+		Assert.Matches("text debriefRow\\d*: m_item_5 35/35", host.run(swept(30, 32)));
+		string[] shows = host.run(swept(10, 30) + "tap bt_showQuests; wait 30; show; tap bt_showAchievements; wait 30; show").Split("pages: ");
+		Assert.Matches("text debriefRow\\d*: m_hornTryoshka_4 15/15", shows[1]);
+		Assert.Contains("sc_allMissions", shows[2]);
+		Assert.Contains("sc_missions2", shows[3]);
+		Assert.Contains("achievement_desc_03 70/70", shows[4]);
+	}
+
 	[Fact]
 	public void aThrowShortOfTheTopBreaksAStreakOfPerfectLaunches() {
 		Assert.Contains("m_launch_2 0/2", saved("m:m_launch_0\t1;1\nm:m_launch_1\t2;1\nm:m_launch_2\t1;0\n").run(HostRun.strongRun + toShop + "tap bt_showQuests; wait 30; show"));
