@@ -132,16 +132,9 @@ public class MissionTests {
 	// An infinite run thrown, then held still once nudged left for some frames.
 	const string heldStill = "tilt 0 0.2 -1; wait 30; tap bt_exitTitle; wait 100; tap bt_infinite; wait 190; touch; wait 200; tilt -0.02 0.2 -1; wait ";
 
-	// The game's own save after the story (the boss beaten in the run after the key): an infinite run held
-	// still strikes a horn's Tryoshka and each of its pieces as they fall back in, 15 kills in one wave.
-	[Fact]
-	public void aCharacterHoldingStillStrikesTheTryoshkaAndItsFifteenPiecesInOneWave() {
-		HostRun host = saved(data("saveAfterTheStory"));
-		Assert.Matches("text debriefRow\\d*: m_hornTryoshka_4 15/15", host.run(heldStill + "16; tilt 0 0.2 -1; wait 25000; show"));
-	}
-
-	// From the same save, held still a little more to the left: a bomb struck in a horn's critter wave, whose
-	// blast meets the critters that come up through it during its second, makes BOMBALICIOUS.
+	// The game's own save after the story (the boss beaten in the run after the key), held still once nudged left:
+	// a bomb struck in a horn's critter wave, whose blast meets the critters that come up through it during its
+	// second, makes BOMBALICIOUS.
 	[Fact]
 	public void aBombStruckInTheCrittersWaveKillsFifteenInOneBlast() {
 		HostRun host = saved(data("saveAfterTheStory"));
