@@ -1887,6 +1887,7 @@ public class FPI {
     /// </summary>
     void endDebrief () {
         debriefing = false;
+        showingPrincesses = false;
         if (tween != null) {
             tween.Kill ();
         }

@@ -63,6 +63,10 @@ public class RunTests {
 		string[] restart = pages(HostRun.once(HostRun.strongRun + debrief + "wait 200; tap bt_restartDebrief; wait 5; show; wait 100; show"));
 		Assert.StartsWith("Transition", restart[1]);
 		Assert.Contains("launcher", restart[2].Split('\n')[0]);
+		// The shop button taken while the floor's princess is still being unlocked skips the debrief;
+		// a restart then still begins a new run.
+		string[] skipped = pages(HostRun.once(HostRun.strongRun + debrief + "tap bt_shopDebrief; wait 5; tap bt_restartDebrief; wait 5; show"));
+		Assert.StartsWith("Transition", skipped[1]);
 		string[] shop = pages(HostRun.once(HostRun.strongRun + debrief + "wait 200; tap bt_shopDebrief; wait 60; show; press pause; show"));
 		Assert.Matches("^sc_mainMenu, .*sc_shop, .*armory\n", shop[1]);
 		Assert.DoesNotContain("sc_pause", shop[2]);
