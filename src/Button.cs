@@ -34,7 +34,7 @@ public class Button : UI {
 	}
 
 	void onEnableTag (string val) {
-		if (tag != val) {
+		if (tag == val) {
 			this.GetComponent<BoxCollider>().enabled = true;
 		}
 	}

@@ -1534,7 +1534,7 @@ public class FPI {
             Vector3 _center1 = UI.getItem("debriefInfo").transform.localPosition;
             _center1.x = 150;
             UI.getItem("debriefInfo").transform.localPosition = _center1;
-            GameCenterShell.submitScore(goldGiven + goldGiven2 + runDistance, "grp.kt_ios_score");
+            GameCenterShell.submitScore(goldGiven + goldGiven2 + runDistance, "grp.kt_ios_scores");
         } else {
             UI.getItem("timeInfo").SetActive(true);
             Vector3 _center1 = UI.getItem("debriefInfo").transform.localPosition;

@@ -125,11 +125,11 @@ public class GameCenterShell {
 			return;
 		}
 
-		if (translator != null && translator.ContainsKey (achName) && translator [achName].percentCompleted >= 100) {
+		if (translator != null && translator.ContainsKey (links [achName]) && translator [links [achName]].percentCompleted >= 100) {
 			return;
 		}
 
-		Social.ReportProgress(translator[achName].id, 100f, AchievementProgressSent );
+		Social.ReportProgress(links [achName], 100f, AchievementProgressSent );
 	}
 
 	static void AchievementProgressSent (bool obj)
