@@ -191,6 +191,8 @@ public class AccelControls : MonoBehaviour {
 				csmallest2=cursmallest;
 				cursmallest=diffVectors[i];
 				smallest=i;
+			}else if(diffVectors[i]<csmallest2){
+				csmallest2=diffVectors[i];
 			}
 		}
 		

@@ -117,7 +117,7 @@ public class TimelineSpawner {
 			}
 		}
 		int cBq;
-		cBq = (int)(UnityEngine.Random.value * spawn.arr.Count);
+		cBq = UnityEngine.Random.Range(0, spawn.arr.Count);
 		List<SVO> cBw;
 		cBw = spawn.arr[cBq];
 		// Cuts this group's next ticket range down to 1, which makes the same group unlikely to be

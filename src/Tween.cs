@@ -10,7 +10,7 @@ public class Tween {
 	bool iP3 = false;
 
 	/// <summary>
-	/// From construction on, pauses the tweener whenever the game state differs from mode.
+	/// From construction until the tweener is killed, pauses it whenever the game state differs from mode.
 	/// </summary>
 	Tween(Tweener tweener, ActiveState mode = ActiveState.Play)
 	{
@@ -22,6 +22,12 @@ public class Tween {
 	void OnChangeGameState(object sender, EventArgs e)
 	{
 		var gameStateEvent = (ActiveEvent)e;
+
+		// A killed tweener is let go at the next state change.
+		if (tweener.destroyed) {
+			PuppetMaster.OnChangeGameState -= OnChangeGameState;
+			return;
+		}
 
 		if (mode == gameStateEvent.str)
 		{

@@ -69,6 +69,7 @@ namespace Holoville.HOTween {
 		public float duration { get; private set; }
 		public float timeScale = 1;
 		public bool isPaused { get; private set; }
+		public bool destroyed { get { return killed; } }
 
 		internal Tweener(object target, float duration, TweenParms parms) {
 			this.target = target;
