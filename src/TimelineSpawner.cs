@@ -175,7 +175,7 @@ public class TimelineSpawner {
 			minX = Master.minX - 50;
 			maxX = Master.maxX + 50;
 		}
-		string feOg = currentSpawnToSpawn.classToSpawn[(int)(UnityEngine.Random.value * currentSpawnToSpawn.classToSpawn.Length)];
+		string feOg = currentSpawnToSpawn.classToSpawn[UnityEngine.Random.Range(0, currentSpawnToSpawn.classToSpawn.Length)];
 		UnityEngine.GameObject ped;
 		ped = Pooled.instantiate("enemies/monsters/" + feOg);
 		float ssXtS;
