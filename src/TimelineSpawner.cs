@@ -46,8 +46,7 @@ public class TimelineSpawner {
 	}
 	private void scanSpawns() {
 		int spawnIndex = -1;
-		int ticket;
-		ticket = 0;
+		int ticket = 0;
 		// A single group is always picked directly, so it needs no tickets.
 		if (spawns.Count <= 1) {
 			return;
@@ -74,14 +73,13 @@ public class TimelineSpawner {
 			return;
 		}
 		currentBulkToSpawn = getBulk();
-		int cBTER;
-		int cBTL = currentBulkToSpawn.Count;
-		cBTER = cBTL;
-		while (cBTER-- > 0) {
-			currentBulkToSpawn[cBTER].delay = (int)(getRandomFromString(currentBulkToSpawn[cBTER].delayBase) * 1.33f);
+		int bulkCount = currentBulkToSpawn.Count;
+		int i = bulkCount;
+		while (i-- > 0) {
+			currentBulkToSpawn[i].delay = (int)(getRandomFromString(currentBulkToSpawn[i].delayBase) * 1.33f);
 		}
-		currentBulkToSpawn.Sort(new Comparison<SVO>(compare));
-		bulkLength = cBTL;
+		currentBulkToSpawn.Sort(compare);
+		bulkLength = bulkCount;
 		currentSpawnIndex = 0;
 		totalTimeInBulk = 0;
 		currentSpawnToSpawn = currentBulkToSpawn[currentSpawnIndex];
@@ -104,26 +102,24 @@ public class TimelineSpawner {
 		if (spawns.Count == 1) {
 			spawn = spawns[0];
 		} else {
-			float spawn2 = GameMaster.helper.levelPercent;
+			float levelPercent = GameMaster.helper.levelPercent;
 			// The roll stays near levelPercent times the total ticket count: squaring a random
 			// value keeps most rolls close, and the spread is at most 50.
-			int spawnp = (int)aimFor(spawn2 * spawnTotalChances, 50,2,0,Mathf.Min(spawnTotalChances*spawn2, spawnTotalChances));
-			int spawnInx = spawns.Count;
-			while (spawnInx-- > 0) {
-				spawn = spawns[spawnInx];
-				if (spawnp >= spawn.minTicket && spawnp <= spawn.maxTicket) {
+			int ticket = (int)aimFor(levelPercent * spawnTotalChances, 50,2,0,Mathf.Min(spawnTotalChances*levelPercent, spawnTotalChances));
+			int spawnIndex = spawns.Count;
+			while (spawnIndex-- > 0) {
+				spawn = spawns[spawnIndex];
+				if (ticket >= spawn.minTicket && ticket <= spawn.maxTicket) {
 					break;
 				}
 			}
 		}
-		int cBq;
-		cBq = UnityEngine.Random.Range(0, spawn.arr.Count);
-		List<SVO> cBw;
-		cBw = spawn.arr[cBq];
+		int bulkIndex = UnityEngine.Random.Range(0, spawn.arr.Count);
+		List<SVO> bulk = spawn.arr[bulkIndex];
 		// Cuts this group's next ticket range down to 1, which makes the same group unlikely to be
 		// picked twice in a row.
 		spawn.curChances = 1;
-		return cBw;
+		return bulk;
 	}
 	public float aimFor(float center,float randomness,float precision = 3,float min = -100000,float max = 100000) {
 		float result = 1;
@@ -160,13 +156,13 @@ public class TimelineSpawner {
 		}
 	}
 	public void spawn(SVO[] spawns) {
-		List<List<SVO>> lsp = new List<List<SVO>>();
-		lsp.Add(new List<SVO>(spawns));
-		List<BC> spawnp = new List<BC>(new BC[] { new BC(lsp, 100) });
+		List<List<SVO>> bulks = new List<List<SVO>>();
+		bulks.Add(new List<SVO>(spawns));
+		List<BC> groups = new List<BC>(new BC[] { new BC(bulks, 100) });
 		if (!inited) {
-			init(spawnp);
+			init(groups);
 		} else {
-			changeSpawns(spawnp);
+			changeSpawns(groups);
 		}
 	}
 	public void spawn(SVO currentSpawnToSpawn, bool lonely = false) {
@@ -175,43 +171,37 @@ public class TimelineSpawner {
 			minX = Master.minX - 50;
 			maxX = Master.maxX + 50;
 		}
-		string feOg = currentSpawnToSpawn.classToSpawn[UnityEngine.Random.Range(0, currentSpawnToSpawn.classToSpawn.Length)];
-		UnityEngine.GameObject ped;
-		ped = Pooled.instantiate("enemies/monsters/" + feOg);
-		float ssXtS;
-		ssXtS = getXtoSpawn(currentSpawnToSpawn.spawnX, currentSpawnToSpawn.fixedSide);
-		float ssYtS;
-		ssYtS = getYtoSpawn(currentSpawnToSpawn.spawnY, ssXtS);
-		float ssJA = getAngleToSpawn(currentSpawnToSpawn.jumpAngle);
+		string className = currentSpawnToSpawn.classToSpawn[UnityEngine.Random.Range(0, currentSpawnToSpawn.classToSpawn.Length)];
+		GameObject enemyObject = Pooled.instantiate("enemies/monsters/" + className);
+		float xToSpawn = getXtoSpawn(currentSpawnToSpawn.spawnX, currentSpawnToSpawn.fixedSide);
+		float yToSpawn = getYtoSpawn(currentSpawnToSpawn.spawnY, xToSpawn);
+		float angle = getAngleToSpawn(currentSpawnToSpawn.jumpAngle);
 		
 		
 		// The angle is in degrees off vertical; taking away 90 and converting to radians turns 0
 		// degrees into straight up, where sin gives -1 and vY is speed.
-		ssJA = (getDirectionToSpawn(ssJA, currentSpawnToSpawn.jumpDirection, ssXtS) - 90) / 180 * 3.14159f;
+		angle = (getDirectionToSpawn(angle, currentSpawnToSpawn.jumpDirection, xToSpawn) - 90) / 180 * 3.14159f;
 		// Enemies at the side edges are turned a further quarter turn inward.
-		if (ssXtS == maxX) {
-			ssJA -= 1.570795f;
+		if (xToSpawn == maxX) {
+			angle -= 1.570795f;
 		}
-		if (ssXtS == minX) {
-			ssJA += 1.570795f;
+		if (xToSpawn == minX) {
+			angle += 1.570795f;
 		}
-		float ssJS;
-		ssJS = getSpeedToSpawn(currentSpawnToSpawn.jumpSpeed);
-		UnityEngine.Vector3 ep;
-		ep = ped.transform.position;
-		ep.y = -ssYtS;
-		ep.x = ssXtS;
-		ep.z = -2;
+		float speed = getSpeedToSpawn(currentSpawnToSpawn.jumpSpeed);
+		Vector3 pos = enemyObject.transform.position;
+		pos.y = -yToSpawn;
+		pos.x = xToSpawn;
+		pos.z = -2;
 
-		BasicEnemy sftpccBR;
-		sftpccBR = ped.GetComponent<BasicEnemy>();
-		sftpccBR.vX = UnityEngine.Mathf.Cos(ssJA) * ssJS;
-		sftpccBR.vY = -UnityEngine.Mathf.Sin(ssJA) * ssJS;
-		ped.transform.position = ep;
-		sftpccBR.init2();
+		BasicEnemy enemy = enemyObject.GetComponent<BasicEnemy>();
+		enemy.vX = Mathf.Cos(angle) * speed;
+		enemy.vY = -Mathf.Sin(angle) * speed;
+		enemyObject.transform.position = pos;
+		enemy.init2();
 		if (! lonely) {
 			if (!isImportantSpawner && !isIndependent) {
-				sftpccBR.fillerSpawn();
+				enemy.fillerSpawn();
 			}
 			checkNewSpawn();
 		}
@@ -243,17 +233,15 @@ public class TimelineSpawner {
 	}
 
 	public float getXtoSpawn(string spawnX,string fixedSide = "") {
-		float fFY;
-		bool isR;
+		float x;
+		bool isRight;
 		if (fixedSide.Length > 0) {
-			isR = (fixedSide == "right");
+			isRight = (fixedSide == "right");
 		} else {
-			isR = UnityEngine.Random.value > 0.5;
+			isRight = UnityEngine.Random.value > 0.5;
 		}
 		if (spawnX == "random") {
-			int fFYTOSXEp;
-			fFYTOSXEp = UnityEngine.Random.Range(0, 4);
-			switch (fFYTOSXEp) {
+			switch (UnityEngine.Random.Range(0, 4)) {
 				case 0:
 					spawnX = "center";
 					break;
@@ -272,90 +260,90 @@ public class TimelineSpawner {
 		// centred on centerX; the side edges skip that move.
 		switch (spawnX) {
 			case "center":
-				fFY = UnityEngine.Random.Range(410, 614);
+				x = UnityEngine.Random.Range(410, 614);
 				break;
 			case "bottom":
-				fFY = UnityEngine.Random.Range(171, 853);
+				x = UnityEngine.Random.Range(171, 853);
 				break;
 			case "bottomSides":
-				if (isR) {
-					fFY = UnityEngine.Random.Range(614, 924);
+				if (isRight) {
+					x = UnityEngine.Random.Range(614, 924);
 				} else {
-					fFY = UnityEngine.Random.Range(100, 410);
+					x = UnityEngine.Random.Range(100, 410);
 				}
 				break;
 			case "corners":
-				if (isR) {
-					fFY = UnityEngine.Random.Range(924, 974);
+				if (isRight) {
+					x = UnityEngine.Random.Range(924, 974);
 				} else {
-					fFY = UnityEngine.Random.Range(50, 100);
+					x = UnityEngine.Random.Range(50, 100);
 				}
 				break;
 			case "sides":
-				if (isR) {
-					fFY = maxX;
+				if (isRight) {
+					x = maxX;
 				} else {
-					fFY = minX;
+					x = minX;
 				}
 				break;
 			default:
-				fFY = getRandomFromString(spawnX);
+				x = getRandomFromString(spawnX);
 				break;
 		}
-		if (fFY != maxX && fFY != minX) {
-			fFY = centerX + ((fFY - halfSpawnWidth) / halfSpawnWidth * halfSpawnWidth);
+		if (x != maxX && x != minX) {
+			x = centerX + ((x - halfSpawnWidth) / halfSpawnWidth * halfSpawnWidth);
 		}
-		return fFY;
+		return x;
 	}
 	public float getYtoSpawn(string spawnY, float spawnX = 0) {
-		float fFYTOSY;
+		float y;
 		if (spawnY == "auto") {
 			// These are raw numbers, not minX or maxX, so they only match when the edges happen to
 			// equal them.
 			if (spawnX == 1187 || spawnX == -35) {
-				fFYTOSY = UnityEngine.Random.Range(240, 720);
+				y = UnityEngine.Random.Range(240, 720);
 			} else {
-				fFYTOSY = 896;
+				y = 896;
 			}
 		} else if (spawnY == "over") {
-			fFYTOSY = -48;
+			y = -48;
 		} else if (spawnY == "high") {
-			fFYTOSY = UnityEngine.Random.Range(240, 416);
+			y = UnityEngine.Random.Range(240, 416);
 		} else if (spawnY == "mid") {
-			fFYTOSY = UnityEngine.Random.Range(400, 576);
+			y = UnityEngine.Random.Range(400, 576);
 		} else if (spawnY == "low") {
-			fFYTOSY = UnityEngine.Random.Range(560, 736);
+			y = UnityEngine.Random.Range(560, 736);
 		} else {
-			fFYTOSY = getRandomFromString(currentSpawnToSpawn.spawnY);
+			y = getRandomFromString(currentSpawnToSpawn.spawnY);
 		}
-		return fFYTOSY;
+		return y;
 	}
 	public float getSpeedToSpawn(string jumpSpeed) {
-		float gSTS;
+		float speed;
 		switch (jumpSpeed) {
 			case "solow":
-				gSTS = UnityEngine.Random.Range(5, 7);
+				speed = UnityEngine.Random.Range(5, 7);
 				break;
 			case "low":
-				gSTS = UnityEngine.Random.Range(8, 11);
+				speed = UnityEngine.Random.Range(8, 11);
 				break;
 			case "mid":
-				gSTS = UnityEngine.Random.Range(10, 15);
+				speed = UnityEngine.Random.Range(10, 15);
 				break;
 			case "high":
-				gSTS = UnityEngine.Random.Range(15, 19);
+				speed = UnityEngine.Random.Range(15, 19);
 				break;
 			case "over":
-				gSTS = UnityEngine.Random.Range(18, 22);
+				speed = UnityEngine.Random.Range(18, 22);
 				break;
 			case "aver":
-				gSTS = UnityEngine.Random.Range(16, 28);
+				speed = UnityEngine.Random.Range(16, 28);
 				break;
 			default:
-				gSTS = getRandomFromString(currentSpawnToSpawn.jumpSpeed);
+				speed = getRandomFromString(currentSpawnToSpawn.jumpSpeed);
 				break;
 		}
-		return gSTS;
+		return speed;
 	}
 	public float getDirectionToSpawn(float realAngle, string direction, float xToSpawn) {
 		switch (direction) {
@@ -386,41 +374,38 @@ public class TimelineSpawner {
 		return realAngle;
 	}
 	private float getAngleToSpawn(string jumpAngle) {
-		float gATS;
+		float angle;
 		switch (jumpAngle) {
 			case "almostNullAngle":
-				gATS = UnityEngine.Random.Range(1, 2);
+				angle = UnityEngine.Random.Range(1, 2);
 				break;
 			case "veryLightAngle":
-				gATS = UnityEngine.Random.Range(1, 5);
+				angle = UnityEngine.Random.Range(1, 5);
 				break;
 			case "lightAngle":
-				gATS = UnityEngine.Random.Range(3, 11);
+				angle = UnityEngine.Random.Range(3, 11);
 				break;
 			case "angle":
-				gATS = UnityEngine.Random.Range(10, 25);
+				angle = UnityEngine.Random.Range(10, 25);
 				break;
 			case "heavyAngle":
-				gATS = UnityEngine.Random.Range(24, 39);
+				angle = UnityEngine.Random.Range(24, 39);
 				break;
 			case "random":
-				gATS = UnityEngine.Random.Range(0, 40);
+				angle = UnityEngine.Random.Range(0, 40);
 				break;
 			default:
-				gATS = getRandomFromString(currentSpawnToSpawn.jumpAngle);
+				angle = getRandomFromString(currentSpawnToSpawn.jumpAngle);
 				break;
 		}
-		return gATS;
+		return angle;
 	}
 	private int getRandomFromString(string str) {
-		string[] rFSSplit;
-		rFSSplit = str.Split('-');
-		int rFSMin;
-		rFSMin = int.Parse(rFSSplit[0]);
-		int rFSMax;
-		rFSMax = int.Parse(rFSSplit[1]);
+		string[] range = str.Split('-');
+		int min = int.Parse(range[0]);
+		int max = int.Parse(range[1]);
 		// Integer Range leaves out the max, so "0-60" yields 0 to 59 and "0-0" always gives 0.
-		return UnityEngine.Random.Range(rFSMin, rFSMax);
+		return UnityEngine.Random.Range(min, max);
 	}
 	internal void changeSpawns(List<BC> list) {
 		this.spawns = list;
