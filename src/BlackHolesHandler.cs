@@ -2,9 +2,9 @@ using UnityEngine;
 using System;
 
 public class ActiveEvent : EventArgs {
-	public ActiveState str;
-	public ActiveEvent(ActiveState str) {
-		this.str=str;
+	public ActiveState state;
+	public ActiveEvent(ActiveState state) {
+		this.state=state;
 	}
 }
 

@@ -6,8 +6,8 @@ public class Tween {
 
 	Tweener tweener;
 	ActiveState mode;
-	bool iP2 = false;
-	bool iP3 = false;
+	bool pausedHere = false;
+	bool wasPaused = false;
 
 	/// <summary>
 	/// From construction until the tweener is killed, pauses it whenever the game state differs from mode.
@@ -29,19 +29,19 @@ public class Tween {
 			return;
 		}
 
-		if (mode == gameStateEvent.str)
+		if (mode == gameStateEvent.state)
 		{
-			// iP2 marks a pause made here; iP3 remembers the tweener was already paused then, so
-			// it is not resumed.
-			if (iP2) {
-				iP2 = false;
-				if(!iP3){
+			// pausedHere marks a pause made here; wasPaused remembers the tweener was already
+			// paused then, so it is not resumed.
+			if (pausedHere) {
+				pausedHere = false;
+				if(!wasPaused){
 					tweener.Play();
 				}
 			}
-		} else if (!iP2) {
-			iP2 = true;
-			iP3 = tweener.isPaused;
+		} else if (!pausedHere) {
+			pausedHere = true;
+			wasPaused = tweener.isPaused;
 			tweener.Pause();
 		}
 	}
