@@ -1106,9 +1106,9 @@ public class FPI {
     }
 
     public void newGameAsk (UI bt) {
-        Page obj = UI.getPage("pop_newGame");
+        Page page = UI.getPage("pop_newGame");
         UI.disableAllButtonsButTag("areYouSure");
-        obj.show(false, false);
+        page.show(false, false);
         PuppetMaster.WaitToDo(newGameAsk2, 30, ActiveState.Generic);
         showDarkBG();
     }
@@ -1118,9 +1118,9 @@ public class FPI {
     }
 
     public void showTuto () {
-        Page obj = UI.getPage("pop_tuto");
-        obj.show(false, false);
-        obj.GetComponent<ControllerPage>().disable();
+        Page page = UI.getPage("pop_tuto");
+        page.show(false, false);
+        page.GetComponent<ControllerPage>().disable();
         PuppetMaster.WaitToDo(showTuto2, 30, ActiveState.Generic);
         showDarkBG();
     }
@@ -1132,9 +1132,9 @@ public class FPI {
 
     public void showRoof () {
        
-        Page obj = UI.getPage("pop_roof");
-        obj.show(false, false);
-        obj.GetComponent<ControllerPage>().disable();
+        Page page = UI.getPage("pop_roof");
+        page.show(false, false);
+        page.GetComponent<ControllerPage>().disable();
         PuppetMaster.WaitToDo(showRoof2, 30, ActiveState.Generic);
         showDarkBG();
     }
@@ -1680,12 +1680,12 @@ public class FPI {
     {
         BaseParticle.particleCam=GameObject.Find("UI Camera").GetComponent<Camera>();
 
-        Page obj = UI.getPage("sc_newKey");
+        Page page = UI.getPage("sc_newKey");
         if (!debriefing)
         {
-            obj.caller.Listen("hide", showBossMission);
+            page.caller.Listen("hide", showBossMission);
         }
-        obj.show(false, false);
+        page.show(false, false);
         showDarkBG();
         UI.showGroup("beatBoss");
     }
@@ -1763,28 +1763,28 @@ public class FPI {
         UI.getPage("sc_debrief").show(false, false);
     }
     
-    DebriefItem accessDebriefPrincess (int num2) {
-        string num;
+    DebriefItem accessDebriefPrincess (int index) {
+        string digits;
         // Slot names use two digits, so 3 maps to "03" and 10 stays "10".
-        if (num2 < 10) {
-            num = "0" + num2;
+        if (index < 10) {
+            digits = "0" + index;
         } else {
-            num = num2.ToString();
+            digits = index.ToString();
         }
         
-        return UI.getItem("princessOutline" + num).GetComponent<DebriefItem>();
+        return UI.getItem("princessOutline" + digits).GetComponent<DebriefItem>();
         
     }
 
-    DebriefItem accessDebriefItem (int num2) {
-        string num;
-        if (num2 < 10) {
-            num = "0" + num2;
+    DebriefItem accessDebriefItem (int index) {
+        string digits;
+        if (index < 10) {
+            digits = "0" + index;
         } else {
-            num = num2.ToString();
+            digits = index.ToString();
         }
         
-        return UI.getItem("circle" + num).GetComponent<DebriefItem>();
+        return UI.getItem("circle" + digits).GetComponent<DebriefItem>();
         
     }
 
@@ -2092,9 +2092,9 @@ public class FPI {
     /// Other buttons stay disabled except those tagged "areYouSure" until the popup is closed.
     /// </summary>
     public void showUnlock (UI bt = null) {
-        Page obj = UI.getPage("pop_unlock");
+        Page page = UI.getPage("pop_unlock");
         UI.disableAllButtonsButTag("areYouSure");
-        obj.show(false, false);
+        page.show(false, false);
         PuppetMaster.WaitToDo(showUnlock2, 30, ActiveState.Generic);
         showDarkBG();
     }

@@ -361,23 +361,23 @@ public class GameHelper {
 	}
 	
 	public float upgradeLevelCombat() {
-		float num = 0;
-		num += GameMaster.mainStats.armor;
-		num += GameMaster.mainStats.sword;
-		num += GameMaster.mainStats.boots;
+		float combatLevel = 0;
+		combatLevel += GameMaster.mainStats.armor;
+		combatLevel += GameMaster.mainStats.sword;
+		combatLevel += GameMaster.mainStats.boots;
 		// The three combat stats are summed and divided by 18, so a sum of 9 gives 0.5.
-		num /= 18f;
-		return num;
+		combatLevel /= 18f;
+		return combatLevel;
 		
 	}
 	
 	private void calcPotSpdConst() {
-		float speeedLevel = 0;
-		speeedLevel += GameMaster.mainStats.rocket;
+		float speedLevel = 0;
+		speedLevel += GameMaster.mainStats.rocket;
 		
-		speeedLevel += GameMaster.mainStats.bonus;
-		speeedLevel += GameMaster.mainStats.extraction;
-		speeedLevel += GameMaster.mainStats.oil;
+		speedLevel += GameMaster.mainStats.bonus;
+		speedLevel += GameMaster.mainStats.extraction;
+		speedLevel += GameMaster.mainStats.oil;
 		float enemiesLevel = 0;
 		
 		
@@ -387,8 +387,8 @@ public class GameHelper {
 		// The sum of the four speed stats is mapped onto indices 0-9. Example: a sum of 12 gives
 		// 12/24*9 = 4.5, which truncates to index 4, a value of 115. A sum above 24 would overflow
 		// the array.
-		speeedLevel = speeedLevel/24f*(targetSpeedTime.Length-1);//normalize for size of targetSpeedTime
-		currentTargetSpeedTime = targetSpeedTime[(int)speeedLevel];
+		speedLevel = speedLevel/24f*(targetSpeedTime.Length-1);//normalize for size of targetSpeedTime
+		currentTargetSpeedTime = targetSpeedTime[(int)speedLevel];
 		// Example: a combat sum of 21 gives 0.5, so maxGameplayTime = 3375 + 2362.5 = 5737.5.
 		enemiesLevel /= 42f;//normalize
 		maxGameplayTime = 3375 + enemiesLevel*4725;
@@ -683,12 +683,9 @@ public class GameHelper {
 	public static SVO[] currentSpecialEnemyToSpawn(int lvl) {
 		
 		
-		int l = lvl;
-
-		
 		int t = 0;
-		int aux = 8;
-		int aux2 = 10;
+		int delayStep = 8;
+		int jumpSpeed = 10;
 		List<SVO> crittersWave = new List<SVO>();
 		// A coin flip mirrors which side each of the three king critters enters from.
 		if (UnityEngine.Random.value  > 0.5f) {
@@ -705,16 +702,16 @@ public class GameHelper {
 		// Adds small critters every 8 time units up to 380. Their second range runs 10-16, 16-22,
 		// 22-28, then wraps back to 10.
 		while (t < 380) {
-			SVO add = new SVO(t.ToString() + "-" + (t+aux).ToString(),new string[]{"king_CritterCritters"},"320-704",(aux2).ToString() + "-" + (aux2+6).ToString(),"lightAngle","random",string.Empty,"auto");
+			SVO add = new SVO(t.ToString() + "-" + (t+delayStep).ToString(),new string[]{"king_CritterCritters"},"320-704",jumpSpeed.ToString() + "-" + (jumpSpeed+6).ToString(),"lightAngle","random",string.Empty,"auto");
 			crittersWave.Add(add);
-			t += aux;
-			aux2+= 6;
-			if (aux2 > 22) {
-				aux2 = 10;
+			t += delayStep;
+			jumpSpeed+= 6;
+			if (jumpSpeed > 22) {
+				jumpSpeed = 10;
 			}
 		}
 		
-		switch(l) {
+		switch(lvl) {
 		case 1:
 			return new SVO[] {new SVO("15-30",new string[]{"king_Tryoshka1"},"495-495","23-25","almostNullAngle","inward",string.Empty,"auto")};
 

@@ -30,7 +30,7 @@ public class LevelEventMonitor {
 		numDoors = 0;
 		if (list != null) {
 			// Sorted by height so checkEvents only ever needs to look at the head of the list.
-			list.Sort(new Comparison<LevelEvent>(compare));
+			list.Sort(compare);
 			events = list;
 		}
 		helper = GameMaster.helper;
@@ -62,15 +62,15 @@ public class LevelEventMonitor {
 			checkEventInfinite(currentDist);
 		} else if (events != null && events.Count > 0) {
 			LevelEvent evnt = events[0];
-			float pIT = currentDist;
+			float lookAhead = currentDist;
 			if (evnt.type == "door") {
 				// Doors fire ahead of the player by 1.1 times the current speed so the cage can be
 				// placed before it scrolls into view.
-				pIT += helper.globalSpeed * 1.1f;
+				lookAhead += helper.globalSpeed * 1.1f;
 			} else {
-				pIT += 10;
+				lookAhead += 10;
 			}
-			if (evnt.time <= pIT) {
+			if (evnt.time <= lookAhead) {
 				processEvent(evnt, currentDist);
 				events.RemoveAt(0);
 				// Recurses so several events that fall due on the same frame are all handled in
@@ -81,8 +81,8 @@ public class LevelEventMonitor {
 	}
 
 	private void checkEventInfinite(float currentDist) {
-		float pIT = currentDist + helper.globalSpeed * 1.1f;
-		if (nextInfDoor <= pIT) {
+		float lookAhead = currentDist + helper.globalSpeed * 1.1f;
+		if (nextInfDoor <= lookAhead) {
 			processEvent(new LevelEvent(nextInfDoor), currentDist);
 			// Uses numDoors before changeZone raises it, so the gaps grow by 5000 for each door
 			// that has been passed.
@@ -137,8 +137,7 @@ public class LevelEventMonitor {
 		} else {
 			door = Pooled.instantiate("cage");
 		}
-		Vector3 pos;
-		pos = new Vector3();
+		Vector3 pos = new Vector3();
 		float space = evnt.time - currentDist;
 		// Each unit of distance left is 65 units of world height, with a floor of 1230; a gap of
 		// 10 gives 650, which is raised to 1230.
@@ -275,7 +274,7 @@ public class LevelEventMonitor {
 
 	private static int setNextInfDoor(int nextInfDoor, int numDoors) {
 		// With the first door at 10000, the doors fall at 10000, 25000, 45000, 70000 and so on.
-		return nextInfDoor = nextInfDoor + (15000 + 5000 * numDoors);
+		return nextInfDoor + (15000 + 5000 * numDoors);
 	}
 
 	static System.Action bv;

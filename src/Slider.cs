@@ -22,11 +22,10 @@ public class Slider : UI {
 		value = val = Mathf.Clamp(val,min,max);
 		percent = (val-min)/(max-min);
 		changeMeterFullness(percent);
-		if (!silent) {;
+		if (!silent) {
 			// Calls the FPI method named in changeFunction, which must accept a single Slider.
 			SF.Invoke(fpi,new object[]{this});
 		}
-		silent = false;
 	}
 	
 	public float percent = 1;

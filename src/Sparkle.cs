@@ -35,7 +35,7 @@ public class Sparkle : MonoBehaviour,IPoolable
 		this.speeds = speeds;
 		// Level sets the size: 0 gives 0.5 and 9 gives 1.0.
 		float lev = (lvl/9+1) * 0.5f; 
-		Vector3 scale = sprite2.scale = sprite.scale = new Vector3(lev,lev,1);
+		sprite2.scale = sprite.scale = new Vector3(lev,lev,1);
 		sprite2.color = sprite.color = col;
 		// addedTime is the tween's time scale, so 2 shrinks the sparkle in half the 0.33 seconds.
 		tween.timeScale = addedTime;
