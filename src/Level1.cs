@@ -20,9 +20,9 @@ public class Level1:BasicLevel {
 		}
 		doors[heights.Length] = bossHeight;
 		events.Add(new LevelEvent(bossHeight, "enterBoss", 0));
-		var c0 = new List<BC>();
-		var c1 = new List<BC>();
-		var k0 = new List<List<SVO>>() {
+		var fillerGroups = new List<BC>();
+		var threateningGroups = new List<BC>();
+		var waves = new List<List<SVO>>() {
 			new List<SVO>() {
 				new SVO("0-60",new string[]{"basicLv1"},"120-600","aver","lightAngle"),
 				new SVO("30-90",new string[]{"basicLv1"},"120-600","aver","lightAngle"),
@@ -38,8 +38,8 @@ public class Level1:BasicLevel {
 				new SVO("80-140",new string[]{"flyingLv1"},"sides","6-9","1-10","inward","right","150-300")
 			}
 		};
-		c0.Add(new BC(k0, 100));
-		k0 = new List<List<SVO>>() {
+		fillerGroups.Add(new BC(waves, 100));
+		waves = new List<List<SVO>>() {
 			new List<SVO>() {
 				new SVO("30-60",new string[]{"spikeBallLv1"},"120-600","aver","lightAngle")
 			},
@@ -56,9 +56,9 @@ public class Level1:BasicLevel {
 				new SVO("135-190",new string[]{"snakeLv1"},"sides","low","lightAngle","random","","245-345")
 			}
 		};
-		c1.Add(new BC(k0, 100));
-		steps = new List<List<BC>>() { c0 };
-		stepsThreatening = new List<List<BC>>() { c1 };
+		threateningGroups.Add(new BC(waves, 100));
+		steps = new List<List<BC>>() { fillerGroups };
+		stepsThreatening = new List<List<BC>>() { threateningGroups };
 		totalTime = bossHeight;
 	}
 }

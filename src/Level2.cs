@@ -12,9 +12,9 @@ public class Level2:BasicLevel {
 	}
 	protected override void setTimeline() {
 		Global.infiniteMode = true;
-		 var c0 = new List<BC>();
-		 var c1 = new List<BC>();
-		var k0 = new List<List<SVO>>()
+		 var fillerGroups = new List<BC>();
+		 var threateningGroups = new List<BC>();
+		var waves = new List<List<SVO>>()
 		{
 			new List<SVO>() {
 				// Each inner list is one wave; the spawner picks one wave at random from its group
@@ -56,40 +56,40 @@ public class Level2:BasicLevel {
 		};
 		// The spawner skips ticket scanning when it holds a single group, so the 100 here does not
 		// weigh against anything.
-		c0.Add(new BC(k0, 100));
+		fillerGroups.Add(new BC(waves, 100));
 		// Threatening waves hold one enemy each, so every wave releases a single dangerous enemy
 		// after its delay.
-		k0 = new List<List<SVO>>() {
+		waves = new List<List<SVO>>() {
 			new List<SVO>() {
 				new SVO("30-60",new string[]{"spikeBallLvX"},"120-600","aver","lightAngle")
 			}
 		};
-		k0.Add(new List<SVO>() {
+		waves.Add(new List<SVO>() {
 				new SVO("101-135",new string[]{"shooterLvX"},"120-600","18-20","veryLightAngle")
 		});
-		k0.Add(new List<SVO>() {
+		waves.Add(new List<SVO>() {
 			new SVO("135-190",new string[]{"snakeLvX"},"sides","low","lightAngle","random","","245-345"),
 		});
-		k0.Add(new List<SVO>() {
+		waves.Add(new List<SVO>() {
 				new SVO("101-135",new string[]{"skeletonLvX"},"120-600","over","lightAngle")
 		});
-		k0.Add(new List<SVO>() {
+		waves.Add(new List<SVO>() {
 				new SVO("101-135",new string[]{"flyingSpikeLvX"},"120-600","aver","lightAngle")
 		});
-		k0.Add(new List<SVO>() {
+		waves.Add(new List<SVO>() {
 			new SVO("113-154",new string[]{"sideShooterLvX"},"corners","20-30","almostNullAngle","random","","auto")
 		});
-		k0.Add(new List<SVO>() {
+		waves.Add(new List<SVO>() {
 			new SVO("101-135",new string[]{"followShooterLvX"},"sides","low","lightAngle","random","","355-475")
 		});
-		k0.Add(new List<SVO>() {
+		waves.Add(new List<SVO>() {
 			new SVO("135-190",new string[]{"wizardLvX"},"120-600","0-0","lightAngle","inwards")
 		});
-		c1.Add(new BC(k0, 100));
+		threateningGroups.Add(new BC(waves, 100));
 		// Index 0 of steps and stepsThreatening must line up, since a step change reads both lists
 		// with the same index.
-		steps = new List<List<BC>>() { c0 };
-		stepsThreatening = new List<List<BC>>() { c1 };
+		steps = new List<List<BC>>() { fillerGroups };
+		stepsThreatening = new List<List<BC>>() { threateningGroups };
 		// totalTime is not read by the event monitor or the spawners shown here.
 		totalTime = 10000;	
 	}
